@@ -41,8 +41,8 @@ public class ButtonOperation : MonoBehaviour
         OperationButton = pu.OperationButton;
         PromptBox = pu.PromptBox;
         tracker = FindObjectOfType(typeof(ImageTrackerBehaviour)) as ImageTrackerBehaviour;
-        particle_1 = pu.particle_1;
-        particle_2 = pu.particle_2;
+        particle_1 = pu.ParticleEffectOne;
+        particle_2 = pu.ParticleEffectTwo;
     }
 
     /// <summary>
@@ -114,7 +114,7 @@ public class ButtonOperation : MonoBehaviour
 
         JsonData object1 = new JsonData();
         object1["userId"] = userId;
-        object1["deviceId"] = S.DeviceId;
+        object1["deviceId"] = AppSettings.DeviceId;
         object1["articleId"] = articleId;
         object1["gid"] = "1";
         Location loc = InterfaceCommon.GetInstance().GetLocation();
@@ -126,7 +126,7 @@ public class ButtonOperation : MonoBehaviour
 
         Debug.Log(object1.ToJson());
 
-        WWW www = WWWHelper.JSONSecureRefresh(U.APPLY_LITE, object1, userId + S.DeviceId + articleId);
+        WWW www = WWWHelper.JSONSecureRefresh(ServerUrls.APPLY_LITE, object1, userId + AppSettings.DeviceId + articleId);
 
         yield return www;
         // If the request fails, isBoxOpen is set again only when error is non-null.

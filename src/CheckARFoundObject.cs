@@ -50,8 +50,8 @@ public class CheckARFoundObject : MonoBehaviour
         RenderCamera = pu.RenderCamera;
         OperationButton = pu.OperationButton;
 
-        particle_1 = pu.particle_1;
-        particle_2 = pu.particle_2;
+        particle_1 = pu.ParticleEffectOne;
+        particle_2 = pu.ParticleEffectTwo;
         camera = RenderCamera.GetComponent<Camera>();
     }
 

@@ -61,7 +61,7 @@ public class FetInfoScript : MonoBehaviour
 	{
         // The venue id is appended straight to the endpoint, so FetMid must be set before this
         // coroutine runs.
-        string url = U.Fet_Info.ToUrl() + FetMid;
+        string url = ServerUrls.Fet_Info.ToUrl() + FetMid;
 		WWW info = WWWHelper.Post (url);
 		yield return info;
         

@@ -90,7 +90,7 @@ public class GridHeightAutoController :MonoBehaviour {
 	IEnumerator GetFetList()
 	{
 		string uid = "YOUR_USER_ID";
-		string url = U.Fet_Sku_List.ToUrl() + FetMid + "/" + uid;
+		string url = ServerUrls.Fet_Sku_List.ToUrl() + FetMid + "/" + uid;
 		WWW info = WWWHelper.Post (url);
 		yield return info;
 		string jsonString = info.text.ToString();

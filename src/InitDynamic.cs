@@ -31,8 +31,8 @@ public class InitDynamic : MonoBehaviour
 
     private IEnumerator GetDynamicUI()
     {
-        Debug.Log("------>" + U.LBS_DYNSMIC_UI.ToUrl());
-        WWW www = WWWHelper.Post(U.LBS_DYNSMIC_UI);
+        Debug.Log("------>" + ServerUrls.LBS_DYNSMIC_UI.ToUrl());
+        WWW www = WWWHelper.Post(ServerUrls.LBS_DYNSMIC_UI);
         yield return www;
         // Only isDone is checked, so the body is parsed even when the request failed.
         if (www.isDone)

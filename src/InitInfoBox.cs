@@ -205,7 +205,7 @@ public class InitInfoBox : MonoBehaviour
 
 	IEnumerator GetTargetInfo(string id)
 	{
-		WWW www = WWWHelper.Post (U.TARGET_INFO.Append ("/" + id + "/" + InterfaceCommon.GetInstance ().GetUserId ()));
+		WWW www = WWWHelper.Post (ServerUrls.TARGET_INFO.Append ("/" + id + "/" + InterfaceCommon.GetInstance ().GetUserId ()));
 		yield return www;
 		if (www.isDone) {
 			JsonData result = JsonMapper.ToObject (www.text);
@@ -254,7 +254,7 @@ public class InitInfoBox : MonoBehaviour
 			} else {
 				spuid = s;
 			}
-			WWW www = WWWHelper.Post (U.SPU_COMMENT_LIST.Append ("/" + spuid + "/" + start + "/" + limit));
+			WWW www = WWWHelper.Post (ServerUrls.SPU_COMMENT_LIST.Append ("/" + spuid + "/" + start + "/" + limit));
 			yield return www;
 			if (www.isDone) {
 				Debug.Log ("GetComments " + www.text);
@@ -515,16 +515,16 @@ public class InitInfoBox : MonoBehaviour
 
 		Transform v1 = comentItem.transform.FindChild ("v1");
 		// Without a nick the name falls back to the mobile field. Both pass through
-		// Util.GetFilterName.
+		// FilterUtils.GetFilterName.
 		if (data ["user"] ["icon"] != null) {
 			AsyncImageDownload.GetInstance ().SetAsyncImage(data ["user"] ["icon"].ValueAsString(), v1.FindChild ("Head").gameObject.GetComponent<Image> ());
 		}
 		if (data ["user"] ["nick"] == null) {
-			v1.FindChild ("Name").gameObject.GetComponent<Text> ().text = Util.GetFilterName (data["user"]["mobile"].ValueAsString ());
+			v1.FindChild ("Name").gameObject.GetComponent<Text> ().text = FilterUtils.GetFilterName (data["user"]["mobile"].ValueAsString ());
 		} else {
-			v1.FindChild ("Name").gameObject.GetComponent<Text> ().text = Util.GetFilterName (data ["user"] ["nick"].ValueAsString ());
+			v1.FindChild ("Name").gameObject.GetComponent<Text> ().text = FilterUtils.GetFilterName (data ["user"] ["nick"].ValueAsString ());
 		}
-		v1.FindChild ("Time").gameObject.GetComponent<Text> ().text = T.GetDateString (data ["time"].ValueAsLong ());
+		v1.FindChild ("Time").gameObject.GetComponent<Text> ().text = TimeSync.GetDateString (data ["time"].ValueAsLong ());
 
 		// The score is truncated, so 4.5 shows four stars. Values outside 0–5 leave the prefab's
 		// star sprites unchanged.

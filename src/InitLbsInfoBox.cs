@@ -289,7 +289,7 @@ public class InitLbsInfoBox : MonoBehaviour
 	}
 
 	IEnumerator GetTargetInfo(){
-		WWW www = WWWHelper.Post (U.LBS_INFO.Append("/"+infos[5]+"/"+InterfaceCommon.GetInstance().GetUserId()));
+		WWW www = WWWHelper.Post (ServerUrls.LBS_INFO.Append("/"+infos[5]+"/"+InterfaceCommon.GetInstance().GetUserId()));
 		if (www != null) {
 			yield return www;
 			// isDone is true after the yield even when the request failed. In that case the text
@@ -308,7 +308,7 @@ public class InitLbsInfoBox : MonoBehaviour
 	}
 
 	IEnumerator GetTargetCount(){
-		WWW www = WWWHelper.Post (U.LBS_ELEMENT_COUNT.Append("/"+infos[2]+"/"+InterfaceCommon.GetInstance().GetUserId()));
+		WWW www = WWWHelper.Post (ServerUrls.LBS_ELEMENT_COUNT.Append("/"+infos[2]+"/"+InterfaceCommon.GetInstance().GetUserId()));
 		if (www != null) {
 			yield return www;
 			if (www.isDone) {
@@ -368,7 +368,7 @@ public class InitLbsInfoBox : MonoBehaviour
 			} else {
 				spuid = s;
 			}
-			WWW www = WWWHelper.Post (U.SPU_COMMENT_LIST.Append ("/" + spuid + "/" + start + "/" + limit));
+			WWW www = WWWHelper.Post (ServerUrls.SPU_COMMENT_LIST.Append ("/" + spuid + "/" + start + "/" + limit));
 			yield return www;
 			if (www.isDone) {
 				Debug.Log ("GetComments " + www.text);
@@ -405,7 +405,7 @@ public class InitLbsInfoBox : MonoBehaviour
 	}
 
 	IEnumerator GetFetSKUs(String fetId){
-		WWW www = WWWHelper.Post (U.FET_SKU_LIST.Append("/"+fetId));
+		WWW www = WWWHelper.Post (ServerUrls.FET_SKU_LIST.Append("/"+fetId));
 		yield return www;
 		if (www.isDone) {
 			Debug.Log ("GetFetSKUs " + www.text);
@@ -435,7 +435,7 @@ public class InitLbsInfoBox : MonoBehaviour
 			} else {
 				fetid = s;
 			}
-			WWW www = WWWHelper.Post (U.FET_COMMENT_LIST.Append ("/" + fetid + "/" + start + "/" + limit));
+			WWW www = WWWHelper.Post (ServerUrls.FET_COMMENT_LIST.Append ("/" + fetid + "/" + start + "/" + limit));
 			yield return www;
 			if (www.isDone) {
 				Debug.Log ("GetFetComments " + www.text);
@@ -702,13 +702,13 @@ public class InitLbsInfoBox : MonoBehaviour
 			AsyncImageDownload.GetInstance().SetAsyncImage (data ["user"] ["icon"].ValueAsString(), v1.FindChild ("Head").gameObject.GetComponent<Image> ());
 		}
 		if (data ["user"] ["nick"] != null) {
-			v1.FindChild ("Name").gameObject.GetComponent<Text> ().text = Util.GetFilterName(data ["user"] ["nick"].ValueAsString ());
+			v1.FindChild ("Name").gameObject.GetComponent<Text> ().text = FilterUtils.GetFilterName(data ["user"] ["nick"].ValueAsString ());
 		} else {
 			// With no nick, the mobile field is shown instead, passed through the same name
 			// filter.
-			v1.FindChild ("Name").gameObject.GetComponent<Text> ().text = Util.GetFilterName(data ["user"] ["mobile"].ValueAsString ());
+			v1.FindChild ("Name").gameObject.GetComponent<Text> ().text = FilterUtils.GetFilterName(data ["user"] ["mobile"].ValueAsString ());
 		}
-		v1.FindChild ("Time").gameObject.GetComponent<Text> ().text = T.GetDateString (data ["time"].ValueAsLong ());
+		v1.FindChild ("Time").gameObject.GetComponent<Text> ().text = TimeSync.GetDateString (data ["time"].ValueAsLong ());
 		// The rating is truncated, so 4.7 lights 4 stars. Values outside 0–5 leave the prefab's
 		// star sprites unchanged.
 		int star = (int)data ["total"].ValueAsDouble ();

@@ -75,21 +75,21 @@ public class InitModel : MonoBehaviour {
     IEnumerator ObtainMachineData()
     {
         Dictionary<string, string> headers = new Dictionary<string, string>();
-        if (S.IsUnity)
+        if (AppSettings.IsUnity)
         {
             // In the editor the city is fixed to "1"; on a device the user's city from S is sent.
             headers.Add("cid", "1");
         }
         else
         {
-            headers.Add("cid", S.CityId);
+            headers.Add("cid", AppSettings.CityId);
         }
 
         JsonData jd = new JsonData();
         byte[] bs = System.Text.Encoding.UTF8.GetBytes(JsonMapper.ToJson(jd));
         // Passing a body makes WWW send a POST with these headers; the city travels in the header,
         // not the body.
-        WWW www = new WWW(U.AR_PLAN_LIST.ToUrl(), bs, headers);
+        WWW www = new WWW(ServerUrls.AR_PLAN_LIST.ToUrl(), bs, headers);
         yield return www;
 
         if (www.isDone)
@@ -194,7 +194,7 @@ public class InitModel : MonoBehaviour {
 
             //这张图片应该是后台给的,
             //下幅地址
-            prefabsInstantiate.transform.FindChild("machinImage").GetComponent<Image>().sprite = FileUtils.LoadByIOImage(S.AssetsPath + "/" + G.GetFileNameByID(arplans[i].pic));
+            prefabsInstantiate.transform.FindChild("machinImage").GetComponent<Image>().sprite = FileUtils.LoadByIOImage(AppSettings.AssetsPath + "/" + FileHelper.GetFileNameByID(arplans[i].pic));
             //规范化rect放大后导致item 样式混乱
             prefabsInstantiate.GetComponent<RectTransform>().localScale = oriVec;
             //监听按键
@@ -309,7 +309,7 @@ public class InitModel : MonoBehaviour {
         Debug.Log("C://" + name); 
         // Unloading with false after instantiating frees the bundle but keeps the instance's
         // assets, and lets the same bundle load again on the next click.
-        AssetBundle ab = AssetBundle.LoadFromFile(S.AssetsPath + "/" + G.GetFileNameByID(name));
+        AssetBundle ab = AssetBundle.LoadFromFile(AppSettings.AssetsPath + "/" + FileHelper.GetFileNameByID(name));
         var prefab = ab.LoadAsset(name);
         GameObject modelObj = Instantiate(prefab) as GameObject;
         ab.Unload(false); //释放包

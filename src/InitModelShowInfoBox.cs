@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using LitJson;
 using System;
-using AssemblyCSharp;
 using RenderHeads.Media.AVProVideo;
 
 public class InitModelShowInfoBox : MonoBehaviour {
@@ -212,7 +211,7 @@ public class InitModelShowInfoBox : MonoBehaviour {
 	private IEnumerator GetTargetInfo(String id){
 
 		// 请求 视图1 视图2 视图4
-		WWW www = WWWHelper.Post(U.AR_PLAN_DETAILS.Append("/" + id + "/" + InterfaceCommon.GetInstance().GetUserId()));
+		WWW www = WWWHelper.Post(ServerUrls.AR_PLAN_DETAILS.Append("/" + id + "/" + InterfaceCommon.GetInstance().GetUserId()));
 		Debug.Log(string.Empty + id);
 		yield return www;
 
@@ -265,7 +264,7 @@ public class InitModelShowInfoBox : MonoBehaviour {
 				spuid = s;
 			}
 
-			WWW www = WWWHelper.Post(U.SPU_COMMENT_LIST.Append("/" + spuid + "/" + start + "/" + limit));
+			WWW www = WWWHelper.Post(ServerUrls.SPU_COMMENT_LIST.Append("/" + spuid + "/" + start + "/" + limit));
 
 			Debug.Log("spuid " + spuid);
 			yield return www;
@@ -505,11 +504,11 @@ public class InitModelShowInfoBox : MonoBehaviour {
 
 		// Without a nick the filtered mobile is shown.
 		if(data["user"]["nick"] == null){
-			v1.FindChild("Name").gameObject.GetComponent<Text>().text = Util.GetFilterName(data["user"]["mobile"].ValueAsString());;
+			v1.FindChild("Name").gameObject.GetComponent<Text>().text = FilterUtils.GetFilterName(data["user"]["mobile"].ValueAsString());;
 		}else{
-			v1.FindChild("Name").gameObject.GetComponent<Text>().text = Util.GetFilterName(data["user"]["nick"].ValueAsString());;
+			v1.FindChild("Name").gameObject.GetComponent<Text>().text = FilterUtils.GetFilterName(data["user"]["nick"].ValueAsString());;
 		}
-		v1.FindChild("Time").gameObject.GetComponent<Text>().text = T.GetDateString(data["time"].ValueAsLong());
+		v1.FindChild("Time").gameObject.GetComponent<Text>().text = TimeSync.GetDateString(data["time"].ValueAsLong());
 		// Truncated, e.g. 3.7 gives 3 stars. Values outside 0 to 5 leave the prefab's sprites
 		// unchanged.
 		int star = (int) data["total"].ValueAsDouble();

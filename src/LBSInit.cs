@@ -168,7 +168,7 @@ public class LBSInit : MonoBehaviour
     //设置初始化
     private void InitSetting()
     {
-        string strSchedTmpl = FileUtils.ReadLocalText(S.AssetsPath, G.GetFileNameByID("dict"));
+        string strSchedTmpl = FileUtils.ReadLocalText(AppSettings.AssetsPath, FileHelper.GetFileNameByID("dict"));
         JsonData schedTmplJsonData = JsonMapper.ToObject(strSchedTmpl);
         // All five settings are read as integers from the local dict file; the time values are in
         // seconds, compared with Time.deltaTime sums.
@@ -518,7 +518,7 @@ public class LBSInit : MonoBehaviour
         json["loc"] = param;
         json["uid"] = InterfaceCommon.GetInstance().GetUserId();
         json["cid"] = InterfaceCommon.GetInstance().GetCityId();
-        WWW www = WWWHelper.JSON(U.LBS_LIST, json);
+        WWW www = WWWHelper.JSON(ServerUrls.LBS_LIST, json);
         yield return www;
 
         if (www.isDone)
@@ -564,7 +564,7 @@ public class LBSInit : MonoBehaviour
                     // the camera.
                     plane2d.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
                     plane2d.transform.localScale = new Vector3(plane2d.transform.localScale.x * scale * 5, plane2d.transform.localScale.y * scale * 5, plane2d.transform.localScale.z * scale * 5);
-                    plane2d.GetComponent<Renderer>().material.mainTexture = FileUtils.LoadImageFromFile(S.AssetsPath, G.GetFileNameByID(js["msg"][i]["mould"]["pic"].ToString()), 20, 20);
+                    plane2d.GetComponent<Renderer>().material.mainTexture = FileUtils.LoadImageFromFile(AppSettings.AssetsPath, FileHelper.GetFileNameByID(js["msg"][i]["mould"]["pic"].ToString()), 20, 20);
                     plane2d.GetComponent<Renderer>().material.shader = Shader.Find("Sprites/Default");
                     plane2d.name = type + "#" + js["msg"][i]["schedule"]["mould"]["pic"].ToString() + "#" + js["msg"][i]["id"].ToString() + "#" + L + "#2d#" + js["msg"][i]["schedule"]["id"] + "#" + scale + "#" + x + "," + y; //设定物体名称
                     allObjects[i] = plane2d;
@@ -612,7 +612,7 @@ public class LBSInit : MonoBehaviour
     /// <returns></returns>
     IEnumerator GetDynamicUI()
     {
-        WWW www = WWWHelper.Post(U.LBS_DYNSMIC_UI);
+        WWW www = WWWHelper.Post(ServerUrls.LBS_DYNSMIC_UI);
         yield return www;
 
         if (www.isDone)
@@ -654,7 +654,7 @@ public class LBSInit : MonoBehaviour
     private GameObject GetMode(string name)
     {
         Debug.Log(name);
-        AssetBundle ab = AssetBundle.LoadFromFile(S.AssetsPath + "/" + G.GetFileNameByID(name));
+        AssetBundle ab = AssetBundle.LoadFromFile(AppSettings.AssetsPath + "/" + FileHelper.GetFileNameByID(name));
         GameObject obj = AssetBundle.Instantiate(ab.LoadAsset(name)) as GameObject;
         // Unload(false) frees the bundle but keeps the instance just made, so a bundle file is
         // loaded afresh on each call.
@@ -695,7 +695,7 @@ public class LBSInit : MonoBehaviour
         string uid = InterfaceCommon.GetInstance().GetUserId();
         JsonData json = new JsonData();
         json["userId"] = uid;
-        json["deviceId"] = S.DeviceId;
+        json["deviceId"] = AppSettings.DeviceId;
         json["articleId"] = id;
         json["gid"] = "1";
         JsonData data = new JsonData();
@@ -705,7 +705,7 @@ public class LBSInit : MonoBehaviour
         json["liteTy"] = "2";
 
         //这个接口需要授权认证
-        WWW www = WWWHelper.JSONSecureRefresh(U.APPLY_LITE, json, uid + S.DeviceId + id);
+        WWW www = WWWHelper.JSONSecureRefresh(ServerUrls.APPLY_LITE, json, uid + AppSettings.DeviceId + id);
 
         yield return www;
         if (www.isDone)
@@ -981,7 +981,7 @@ public class LBSInit : MonoBehaviour
     private GameObject GetMould(string name)
     {
         
-        AssetBundle ab = AssetBundle.LoadFromFile(S.AssetsPath + "/" + G.GetFileNameByID(name));
+        AssetBundle ab = AssetBundle.LoadFromFile(AppSettings.AssetsPath + "/" + FileHelper.GetFileNameByID(name));
         GameObject obj = AssetBundle.Instantiate(ab.LoadAsset(name)) as GameObject;
         ab.Unload(false);
         return obj;

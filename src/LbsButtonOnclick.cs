@@ -30,8 +30,8 @@ public class LbsButtonOnclick : MonoBehaviour
     {
         iTween.ScaleTo(this.PromptBox, new Vector3(0f, 0f, 0f), 1f);
         this.RadarImage.SetActive(true);
-        // The native close and controller buttons are only shown again when S.IsUnity is false.
-        if (!S.IsUnity)
+        // The native close and controller buttons are only shown again when AppSettings.IsUnity is false.
+        if (!AppSettings.IsUnity)
         {
             InterfaceCommon.GetInstance().ShowCloseButton();
             InterfaceCommon.GetInstance().ShowController();

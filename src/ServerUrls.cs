@@ -65,6 +65,12 @@ public class ServerUrls
         {
             BASE_URL = BASE_BRAND_URL;
         }
+        // The setting APP_SERVER_URL, when given, points the app at that server.
+        string setting = System.Environment.GetEnvironmentVariable("APP_SERVER_URL");
+        if (!string.IsNullOrEmpty(setting))
+        {
+            BASE_URL = setting.TrimEnd('/');
+        }
 
         
 
