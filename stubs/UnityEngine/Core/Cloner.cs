@@ -66,7 +66,7 @@ namespace UnityEngine
                 bool ours = tp.Assembly == engine;
                 foreach (var f in tp.GetFields(All))
                 {
-                    if (f.IsStatic || f.IsNotSerialized || !ours && (f.IsInitOnly || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute)) || !ours && (f.IsInitOnly || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
                     if (Copy(f.GetValue(from), f.FieldType, map, depth, out object v)) f.SetValue(to, v);
                 }
             }

@@ -1,0 +1,43 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Job 1: the start-up sync of the Init scene.
+public class StartupSyncTests
+{
+    static string Asset(string persistent, string name)
+    {
+        return Path.Combine(persistent, "QXBLite", "Assets", name);
+    }
+
+    [Fact]
+    public void SyncDownloadsRefetchesOnlyChangesAndDeletesExpired()
+    {
+        string persistent = TestEnv.NewDir();
+        Directory.CreateDirectory(Path.GetDirectoryName(Asset(persistent, "x")));
+        File.WriteAllText(Asset(persistent, "old_banner.png"), "stale");
+        TestEnv.Start("Init", persistent);
+        TestEnv.Do("frames 30");
+
+        Assert.Equal(1, TestEnv.Count("host: InitDone()"));
+        Assert.Equal("100%", TestEnv.TextOf("Canvas/Progress"));
+        Assert.True(File.Exists(Asset(persistent, "lbs_model.unity3d")));
+        Assert.True(File.Exists(Asset(persistent, "dict.json")));
+        Assert.EndsWith("#png", PlayerPrefs.GetString("lbs_pic"));
+        Assert.Equal("8#4", PlayerPrefs.GetString("lbs_pic#wh"));
+        Assert.False(File.Exists(Asset(persistent, "old_banner.png")));
+        Assert.Contains("Error : Invalid asset file name ../escape.png", TestEnv.Lines);
+        Assert.False(File.Exists(Path.Combine(persistent, "QXBLite", "escape.png")));
+
+        // A second run: only the asset whose file changed on the server is fetched again.
+        File.WriteAllText(Asset(persistent, "dict.json"), "kept");
+        File.WriteAllText(Asset(persistent, "lbs_pic.png"), "old");
+        File.AppendAllText(Path.Combine(TestEnv.DataDir, "files", "lbs_pic.png"), "changed");
+        TestEnv.Start("Init", persistent, true);
+        TestEnv.Do("frames 30");
+
+        Assert.Equal(1, TestEnv.Count("host: InitDone()"));
+        Assert.Equal("kept", File.ReadAllText(Asset(persistent, "dict.json")));
+        Assert.NotEqual("old", File.ReadAllText(Asset(persistent, "lbs_pic.png")));
+    }
+}
