@@ -11,7 +11,7 @@ namespace UnityEngine
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Assembly engine = typeof(Object).Assembly;
 
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? ((Component)original).gameObject;
@@ -19,8 +19,8 @@ namespace UnityEngine
             var made = new List<GameObject>();
             GameObject copy = CopyTree(src, map, made);
             copy.name = src.name + "(Clone)";
-            if (parent != null) copy.transform.SetParent(parent, false);
-            else { copy.transform.localPosition = src.transform.position; copy.transform.localRotation = src.transform.rotation; }
+            copy.transform.localPosition = src.transform.position;
+            copy.transform.localRotation = src.transform.rotation;
             foreach (var pair in map)
                 if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, c.GetType(), map);
             if (!Player.building)

@@ -24,10 +24,8 @@ namespace UnityEngine
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
+        public static Object Instantiate(Object original) => Cloner.Clone(original);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 
         public static void Destroy(Object obj)
         {
@@ -95,7 +93,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
         public void StopAllCoroutines()
         {
             foreach (var co in Player.coroutines) if (co.owner == this) co.done = true;

@@ -56,7 +56,11 @@ namespace EasyAR
         public event Action<ImageTargetBaseBehaviour> TargetFound, TargetLost;
         public event Action<ImageTargetBaseBehaviour, ImageTrackerBaseBehaviour, bool> TargetLoad, TargetUnload;
 
-        protected virtual void Awake() { }
+        Vector3 seenAt;
+        Quaternion seenRot;
+
+        // The scene pose is where the camera sees the image; the tracker puts the target there on each find.
+        protected virtual void Awake() { seenAt = transform.position; seenRot = transform.rotation; }
 
         protected virtual void Start()
         {
@@ -64,7 +68,12 @@ namespace EasyAR
             if (ImageTracker) TargetLoad?.Invoke(this, ImageTracker, true);
         }
 
-        internal void OnFound() { TargetFound?.Invoke(this); }
+        internal void OnFound()
+        {
+            transform.position = seenAt;
+            transform.rotation = seenRot;
+            TargetFound?.Invoke(this);
+        }
         internal void OnLost() { TargetLost?.Invoke(this); }
     }
 
