@@ -29,13 +29,12 @@ public class TouchModeLimit : MonoBehaviour {
   }
 
   /// <summary>
-  /// A roll below 180 reads yaw negated and sets baseZ to -1, which flips the sign of vertical
-  /// drags.
+  /// A roll below 180 sets baseZ to -1, which flips the sign of vertical drags.
   /// </summary>
   void SetXY() {
     scaleOriginalX = transform.localScale.x;
     if (transform.localEulerAngles.z < 180) {
-      rotationX = -transform.localEulerAngles.y;
+      rotationX = transform.localEulerAngles.y;
       baseZ = -1;
     } else {
       rotationX = transform.localEulerAngles.y;

@@ -31,7 +31,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int b) => b == 0 && down;
         public static bool GetMouseButtonUp(int b) => b == 0 && up;
         public static int touchCount => current.Length;
-        public static Touch GetTouch(int index) => current[index];
+        public static Touch GetTouch(int index) => index >= 0 && index < current.Length ? current[index] : throw new System.ArgumentException("Index out of bounds.");
         public static Touch[] touches => (Touch[])current.Clone();
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0;
         public static bool anyKey => anyKeyHeld || button || current.Length > 0;
