@@ -1,5 +1,5 @@
-// The location view (LBSScene): the gyro camera with its canvas (radar, info box, prompt, claim,
-// close and navigation buttons, prize dialog, venue panel), the items' root, and ScriptManager.
+// The location view (LBSScene): the gyro camera with its canvas (info box, prompt, claim, close and
+// navigation buttons, prize dialog, venue panel), the radar's overlay canvas, the items' root, ScriptManager.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,10 +27,10 @@ public static partial class Scenes
         View("View5", box, false);
     }
 
-    // The SKU cell template of the venue grid (GridHeightAutoController.item).
-    static GameObject SkuItem(GameObject parent)
+    // The SKU cell template of the venue grid (GridHeightAutoController.item): a prefab, outside any canvas.
+    static GameObject SkuItem()
     {
-        GameObject item = Ui("SkuItem", parent, 300, 300, 0, -2000);
+        GameObject item = Ui("SkuItem", null, 300, 300);
         Pic("SkuIcon", item, 200, 200, 0, 40);
         Label("ResName", item, "", 0, -80, 300, 50);
         Label("Count", item, "", 80, -120, 140, 40);
@@ -51,8 +51,10 @@ public static partial class Scenes
 
         LBSInit lbs = null;
         GameObject canvas = Canvas("Canvas", camera, new Vector3(0, 0, 100));
-        GameObject radar = Ui("Radar", canvas, 300, 300, -360, 760);
-        GameObject radarImage = Pic("RadarImage", radar, 300, 300).gameObject;
+        // The radar is on a screen-space-overlay canvas (scale 1, a unit a pixel), so the dots LBSInit
+        // copies from `point` and parents to `plane` (keeping their world scale) stay dot-sized.
+        // The radar's picture is the Radar object itself (LBSInit.Radar and LbsPublicObject.RadarImage).
+        GameObject radar = Pic("Radar", Ui("RadarCanvas", null, 1080, 1920, 540, 960), 300, 300, -360, 760).gameObject;
         GameObject dots = Ui("plane", radar, 300, 300);
         GameObject point = Pic("point", radar, 10, 10).gameObject; // the user's dot, copied for each item
         LbsInfoBox(canvas);
@@ -68,7 +70,7 @@ public static partial class Scenes
         Pic("FetIcon", fet, 200, 200, -350, 250);
         Label("FetName", fet, "", 100, 300);
         Label("FetAddr", fet, "", 100, 200);
-        GameObject template = SkuItem(fet);
+        GameObject template = SkuItem();
         GameObject grid = Ui("Grid", fet, 900, 300, 0, -150);
         grid.AddComponent<GridLayoutGroup>();
         grid.AddComponent<GridHeightAutoController>().item = template;
@@ -80,7 +82,7 @@ public static partial class Scenes
         lbs.Radar = radar; lbs.CenterPiont = centre; lbs.NavigationLayout = nav; lbs.Plane = plane;
         lbs.PrizeDialog = prize; lbs.Image = pImage; lbs.Name = pName; lbs.Hint = pHint; lbs.Button = pButton;
         LbsPublicObject lp = sm.AddComponent<LbsPublicObject>();
-        lp.PromptBox = prompt; lp.OperationButton = op; lp.CloseButton = close; lp.RadarImage = radarImage;
+        lp.PromptBox = prompt; lp.OperationButton = op; lp.CloseButton = close; lp.RadarImage = radar;
         lp.particle_1 = p1; lp.particle_2 = p2;
         InitLbsInfoBox li = sm.AddComponent<InitLbsInfoBox>();
         li.RenderCamera = camera.GetComponent<Camera>(); li.TopPoint = top; li.CenterPoint = centre; li.Canvas = canvas;

@@ -75,7 +75,7 @@ namespace UnityEngine
                     Vector3 c = go.transform.position + Vector3.Scale(box.center, s);
                     Vector3 h = Vector3.Scale(s, box.size);
                     h = new Vector3(Math.Abs(h.x), Math.Abs(h.y), Math.Abs(h.z)) / 2;
-                    if (h.x == 0 || h.y == 0 || h.z == 0) continue; // no volume: not hit, as in Unity
+                    if (s.x == 0 || s.y == 0 || s.z == 0) continue; // scaled to nothing: not hit, as in Unity
                     if (Slab(ray, c - h, c + h, out float t) && t <= best)
                     {
                         best = t;
