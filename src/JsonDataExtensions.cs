@@ -60,14 +60,6 @@ public static class JsonDataExtensions
         {
             return (double)data;
         }
-        if (data.IsInt)
-        {
-            return (int)data;
-        }
-        if (data.IsLong)
-        {
-            return (long)data;
-        }
         if (data.IsBoolean)
         {
             return (bool)data ? 1 : 0;

@@ -41,7 +41,6 @@ namespace UnityEngine
         {
             if (pendingScene != null) LoadScene(pendingScene);
             frame++;
-            Time.time += Time.deltaTime;
             var live = scene.Where(g => !g.destroyed).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
             foreach (var mb in live)
                 if (mb.awoken && !mb.started && Lifecycle.Runs(mb)) { mb.started = true; Lifecycle.Call(mb, "Start"); }
@@ -76,7 +75,6 @@ namespace UnityEngine
             ActiveScene = null;
             building = false;
             frame = 0;
-            Time.time = 0;
             Input.Reset();
             OnReset?.Invoke();
         }
@@ -178,7 +176,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 1f / 30f;
-        public static float time { get; internal set; }
     }
 
     public static class Screen

@@ -5,8 +5,8 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum RotateMode { Fast, LocalAxisAdd }
+    public enum LoopType { Restart, Incremental }
     public delegate void TweenCallback();
 
     public abstract class Tween
@@ -53,7 +53,6 @@ namespace DG.Tweening
         internal override void Apply(float f, int loop)
         {
             if (!started) { from = get(); started = true; }
-            if (loopType == LoopType.Yoyo && loop % 2 == 1) f = 1 - f;
             float k = loopType == LoopType.Incremental ? loop + f : f;
             set(from + (to - from) * k);
         }
@@ -98,21 +97,16 @@ namespace DG.Tweening
             return new Tweener(t, () => t.localScale, v => t.localScale = v, endValue, duration);
         }
 
-        public static Tweener DOScale(this Transform t, float endValue, float duration)
-        {
-            return t.DOScale(new Vector3(endValue, endValue, endValue), duration);
-        }
-
-        // The Add modes turn by the given Euler angles, about the object's own axes or the world's.
+        // LocalAxisAdd turns by the given Euler angles about the object's own axes.
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            if (mode != RotateMode.LocalAxisAdd && mode != RotateMode.WorldAxisAdd)
+            if (mode != RotateMode.LocalAxisAdd)
                 return new Tweener(t, () => t.eulerAngles, v => t.eulerAngles = v, endValue, duration);
             Vector3 done = Vector3.zero;
             return new Tweener(t, () => Vector3.zero, v =>
             {
                 Quaternion step = Quaternion.Euler(v - done);
-                t.rotation = mode == RotateMode.LocalAxisAdd ? t.rotation * step : step * t.rotation;
+                t.rotation = t.rotation * step;
                 done = v;
             }, endValue, duration);
         }
@@ -149,12 +143,6 @@ namespace DG.Tweening
         {
             t.playing = t.active && !t.complete;
             return t;
-        }
-
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (complete && t.loops >= 0) { t.playing = true; t.Step(float.MaxValue); }
-            t.active = false;
         }
     }
 }
