@@ -15,7 +15,7 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        Host.Start(args.Length > 0 ? args[0] : "Init");
+        Host.Start();
         string line;
         while ((line = Console.ReadLine()) != null) Host.Do(line);
     }
@@ -26,27 +26,23 @@ public static class Host
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     const int Steps = 5; // frames a swipe or pinch moves over
 
-    /// <summary>Clears the player and loads Init, as the app starts (its Awake reads the settings).
-    /// Another scene given here is loaded right after, as if the native app jumped there at once.</summary>
+    /// <summary>Clears the player and loads the scene (Init, as the app starts: its Awake reads the settings).</summary>
     public static void Start(string scene = "Init")
     {
-        // Unload what a previous run left through a scene change first, so its scripts get OnDisable
-        // and OnDestroy (and drop their static event handlers) as at the app's end.
-        Player.SceneBuilder = null;
-        if (Player.AllObjects().Any()) Player.LoadScene("");
+        // Unloads what a previous run left, so its scripts get OnDisable and OnDestroy (and drop their
+        // static event handlers) as at the app's end.
         Player.Reset();
         Player.SceneBuilder = Scenes.Build;
-        Player.LoadScene("Init");
-        if (scene != "Init") Player.LoadScene(scene);
+        Player.LoadScene(scene);
     }
 
     static void Say(string s) => Player.Output("host: " + s);
 
-    /// <summary>Performs one action line; blank lines and lines starting with '#' are skipped.</summary>
+    /// <summary>Performs one action line; blank lines are skipped.</summary>
     public static void Do(string line)
     {
         line = line.Trim();
-        if (line.Length == 0 || line.StartsWith("#")) return;
+        if (line.Length == 0) return;
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string Rest(int from) => string.Join(" ", w.Skip(from));
         string Mid(int tail) => string.Join(" ", w.Skip(1).Take(w.Length - 1 - tail));
@@ -63,9 +59,7 @@ public static class Host
                 case "tap": Tap(Need(Rest(1))); break;
                 case "swipe": Swipe(F(w[1]), F(w[2])); break;
                 case "pinch": Pinch(F(w[1])); break;
-                case "found":
-                    if (!EasyARHost.Found(Rest(1))) Say("target " + Rest(1) + " is not tracked");
-                    break;
+                case "found": EasyARHost.Found(Rest(1)); break;
                 case "lost": EasyARHost.Lost(Rest(1)); break;
                 case "scan": EasyARHost.Scan(Rest(1)); break;
                 case "location": AndroidHost.Location = w[1] + "," + w[2]; break;
@@ -106,35 +100,26 @@ public static class Host
     }
 
     /// <summary>Full hierarchy path of an object, e.g. "Canvas/InfoBox/Left".</summary>
-    public static string PathOf(GameObject go)
+    static string PathOf(GameObject go)
     {
         string p = go.name;
         for (Transform t = go.transform.parent; t != null; t = t.parent) p = t.gameObject.name + "/" + p;
         return p;
     }
 
-    /// <summary>GameObject.Find (active objects), else any live object whose path is, or ends with, path
-    /// (active ones first); a path part ending in '*' matches names starting with the rest of it.</summary>
+    /// <summary>GameObject.Find (active objects), else a live object whose path is, or ends with, path
+    /// (active ones first).</summary>
     public static GameObject Find(string path)
     {
-        if (string.IsNullOrEmpty(path)) return null;
-        GameObject go = path.Contains('*') ? null : GameObject.Find(path);
-        if (go) return go;
-        string[] want = path.TrimStart('/').Split('/');
-        List<GameObject> all = Player.AllObjects().Where(g => Matches(g, want)).ToList();
-        return all.FirstOrDefault(g => g.activeInHierarchy && g.transform.root.gameObject.name == want[0])
-            ?? all.FirstOrDefault(g => g.transform.root.gameObject.name == want[0])
-            ?? all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
+        string[] want = path.Split('/');
+        return GameObject.Find(path) ?? Player.AllObjects().OrderBy(g => !g.activeInHierarchy).FirstOrDefault(g => Matches(g, want));
     }
 
     static bool Matches(GameObject g, string[] want)
     {
         Transform t = g.transform;
         for (int i = want.Length - 1; i >= 0; i--, t = t.parent)
-        {
-            string w = want[i];
-            if (t == null || !(t.gameObject.name == w || w.EndsWith("*") && t.gameObject.name.StartsWith(w.TrimEnd('*')))) return false;
-        }
+            if (t == null || t.gameObject.name != want[i]) return false;
         return true;
     }
 
@@ -147,7 +132,7 @@ public static class Host
     }
 
     // UnitySendMessage: the public method (instance or static) of that name on each component of the object.
-    // The native app always passes a string; a method taking a number, bool or enum gets ARG converted.
+    // The native app always passes a string; a method taking a number or bool gets ARG converted.
     static void Send(string objName, string method, string arg)
     {
         GameObject go = Need(objName);
@@ -160,7 +145,7 @@ public static class Host
             if (m == null) continue;
             any = true;
             ParameterInfo[] ps = m.GetParameters();
-            Guard(() => m.Invoke(m.IsStatic ? null : c, ps.Length == 0 ? null : new[] { Convert(arg ?? "", ps[0].ParameterType) }));
+            Guard(() => m.Invoke(m.IsStatic ? null : c, ps.Length == 0 ? null : new[] { System.Convert.ChangeType(arg ?? "", ps[0].ParameterType, Inv) }));
         }
         if (!any) Say(objName + " has no receiver for " + method);
     }
@@ -172,37 +157,22 @@ public static class Host
         if (ps.Length > 1) return -1;
         Type t = ps[0].ParameterType;
         if (t == typeof(string)) return arg == null ? 1 : 0;
-        return arg != null && (t.IsPrimitive || t.IsEnum) ? 1 : -1;
+        return arg != null && t.IsPrimitive ? 1 : -1;
     }
-
-    static object Convert(string s, Type t) =>
-        t == typeof(string) ? s : t.IsEnum ? Enum.Parse(t, s, true) : System.Convert.ChangeType(s, t, Inv);
 
     static void Click(GameObject go)
     {
         NeedActive("click", go);
-        bool any = false;
         Button b = go.GetComponent<Button>();
-        if (b)
-        {
-            any = true;
-            if (b.interactable) Guard(() => b.onClick.Invoke());
-            else Say("click " + PathOf(go) + ": not interactable");
-        }
+        if (b && b.interactable) Guard(() => b.onClick.Invoke());
         foreach (EventTrigger t in go.GetComponents<EventTrigger>())
-        {
-            any = true;
             Guard(() => t.OnPointerClick(new PointerEventData(null)));
-        }
-        if (!any) Say("click " + PathOf(go) + ": nothing to click");
     }
 
     static void Drag(GameObject go, float dx, float dy)
     {
         NeedActive("drag", go);
-        EventTrigger[] ts = go.GetComponents<EventTrigger>();
-        if (ts.Length == 0) Say("drag " + PathOf(go) + ": no EventTrigger");
-        foreach (EventTrigger t in ts)
+        foreach (EventTrigger t in go.GetComponents<EventTrigger>())
         {
             PointerEventData ped = new PointerEventData(null) { delta = new Vector2(dx, dy) };
             Guard(() => t.OnDrag(ped));
@@ -285,12 +255,8 @@ public static class Host
     {
         Assembly[] asms = { typeof(InitModel).Assembly, typeof(GameObject).Assembly };
         List<Type> types = asms.SelectMany(a => a.GetTypes()).Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract).ToList();
-        Type type = types.FirstOrDefault(t => t.Name == typeName || t.FullName == typeName)
-            ?? types.FirstOrDefault(t => string.Equals(t.Name, typeName, StringComparison.OrdinalIgnoreCase))
-            ?? throw new HostError("add: no component type " + typeName);
-        Component c = null;
-        Guard(() => c = go.AddComponent(type));
-        if (!c) return;
+        Type type = types.FirstOrDefault(t => t.Name == typeName || t.FullName == typeName) ?? throw new HostError("add: no component type " + typeName);
+        Component c = go.AddComponent(type);
         foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
             bool isGo = f.FieldType == typeof(GameObject);

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     /// <summary>World size of one canvas unit 100 units in front of a 60° camera 1920 pixels high.</summary>
-    public const float CanvasScale = 0.0601407f;
+    const float CanvasScale = 0.0601407f;
 
     /// <summary>Player.SceneBuilder: builds scene NAME.</summary>
     public static void Build(string name)

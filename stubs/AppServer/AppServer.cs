@@ -21,13 +21,14 @@ public class AppServer
     static readonly string[] StaticFolders = { "files", "images", "media" };
 
     readonly string dataDir;
-    int port;
     HttpListener listener;
     JsonObject app;
     readonly Dictionary<string, List<JsonNode>> stock = new Dictionary<string, List<JsonNode>>();
     readonly HashSet<string> winners = new HashSet<string>();
 
     public string Url { get; private set; }
+
+    readonly int port;
 
     public AppServer(string dataDir, int port = 0)
     {
@@ -40,47 +41,33 @@ public class AppServer
         app = (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(dataDir, "app.json")));
         foreach (var kv in app["prizes"].AsObject())
             stock[kv.Key] = kv.Value.AsArray().Select(p => p.DeepClone()).ToList();
-        if (port == 0)
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-        }
-        Url = "http://127.0.0.1:" + port;
+        var probe = new TcpListener(IPAddress.Loopback, port); // 0: a free port
+        probe.Start();
+        Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
         listener = new HttpListener();
         listener.Prefixes.Add(Url + "/");
         listener.Start();
-        new Thread(Loop) { IsBackground = true, Name = "AppServer" }.Start();
+        new Thread(Loop) { IsBackground = true }.Start();
     }
 
     public void Stop()
     {
-        listener?.Close();
+        listener.Close();
     }
 
+    // stubs/AppServer/data of the checkout this program was built in.
     public static string DefaultDataDir()
     {
-        for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-        {
-            if (File.Exists(Path.Combine(d.FullName, "AppServer.csproj")) && Directory.Exists(Path.Combine(d.FullName, "data")))
-                return Path.Combine(d.FullName, "data");
-            string p = Path.Combine(d.FullName, "stubs", "AppServer", "data");
-            if (Directory.Exists(p)) return p;
-        }
-        return Path.Combine(AppContext.BaseDirectory, "data");
+        var d = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(d.FullName, "stubs/AppServer/data"))) d = d.Parent;
+        return Path.Combine(d.FullName, "stubs/AppServer/data");
     }
 
     static void Main(string[] args)
     {
-        int port = 0;
-        string data = null;
-        for (int i = 0; i + 1 < args.Length; i++)
-        {
-            if (args[i] == "--port") port = int.Parse(args[++i]);
-            else if (args[i] == "--data") data = args[++i];
-        }
-        var server = new AppServer(data ?? DefaultDataDir(), port);
+        int i = Array.IndexOf(args, "--data"), p = Array.IndexOf(args, "--port");
+        var server = new AppServer(i >= 0 ? args[i + 1] : DefaultDataDir(), p >= 0 ? int.Parse(args[p + 1]) : 0);
         server.Start();
         Console.WriteLine("listening " + server.Url);
         Console.Out.Flush();
@@ -97,7 +84,7 @@ public class AppServer
             try { Handle(c); }
             catch (Exception e)
             {
-                try { Send(c, 500, "text/plain", Encoding.UTF8.GetBytes(e.Message)); } catch { }
+                try { Send(c, 500, Encoding.UTF8.GetBytes(e.Message)); } catch { }
             }
         }
     }
@@ -107,46 +94,21 @@ public class AppServer
         var req = c.Request;
         string path = req.Url.AbsolutePath;
         string[] seg = path.Trim('/').Split('/');
-        if (seg.Length == 2 && StaticFolders.Contains(seg[0]))
-        {
-            string name = Uri.UnescapeDataString(seg[1]);
-            string file = Path.Combine(dataDir, seg[0], name);
-            if (name.Contains("..") || name.Contains('/') || name.Contains('\\') || !File.Exists(file))
-                Send(c, 404, "text/plain", Encoding.UTF8.GetBytes("not found"));
-            else
-                Send(c, 200, ContentType(name), File.ReadAllBytes(file));
-            return;
-        }
+        string file = seg.Length == 2 && StaticFolders.Contains(seg[0]) ? Path.Combine(dataDir, seg[0], seg[1]) : null;
         string body;
         using (var r = new StreamReader(req.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
-        JsonNode reply = Route(path, req, body);
-        if (reply == null)
-        {
-            Send(c, 404, "text/plain", Encoding.UTF8.GetBytes("not found"));
-            return;
-        }
-        string text = reply.ToJsonString(JsonOut).Replace("\"~/", "\"" + Url + "/");
-        Send(c, 200, "application/json; charset=utf-8", Encoding.UTF8.GetBytes(text));
+        JsonNode reply = file == null ? Route(path, req, body) : null;
+        if (file != null && File.Exists(file)) Send(c, 200, File.ReadAllBytes(file));
+        else if (reply == null) Send(c, 404, Encoding.UTF8.GetBytes("not found"));
+        else Send(c, 200, Encoding.UTF8.GetBytes(reply.ToJsonString(JsonOut).Replace("\"~/", "\"" + Url + "/")));
     }
 
-    static void Send(HttpListenerContext c, int status, string type, byte[] bytes)
+    static void Send(HttpListenerContext c, int status, byte[] bytes)
     {
         c.Response.StatusCode = status;
-        c.Response.ContentType = type;
         c.Response.ContentLength64 = bytes.Length;
         c.Response.OutputStream.Write(bytes, 0, bytes.Length);
         c.Response.Close();
-    }
-
-    static string ContentType(string name)
-    {
-        switch (Path.GetExtension(name).ToLowerInvariant())
-        {
-            case ".png": return "image/png";
-            case ".json": return "application/json";
-            case ".mp4": return "video/mp4";
-            default: return "application/octet-stream";
-        }
     }
 
     JsonNode Route(string path, HttpListenerRequest req, string body)
@@ -155,8 +117,7 @@ public class AppServer
         if (path == "/lua/system") return Ok(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
         if (path.StartsWith("/manager/ar/static/") && path.EndsWith(".txt")) return FileList();
         if (path == "/core/ar/img/list")
-            return Ok(new JsonArray(app["articles"].AsObject().Select(kv => (JsonNode)new JsonObject
-            { ["id"] = kv.Key, ["name"] = Clone(kv.Value["name"]), ["kind"] = Clone(kv.Value["kind"]) }).ToArray()));
+            return Ok(new JsonArray(app["articles"].AsObject().Select(kv => (JsonNode)new JsonObject { ["id"] = kv.Key, ["name"] = Clone(kv.Value["name"]) }).ToArray()));
         if ((a = Args(path, "/core/ar/img/detail")) != null) return ArticleDetail(a[0], Arg(a, 1));
         if ((a = Args(path, "/assist/comment/spu/brief/list")) != null) return Comments("spu", a);
         if ((a = Args(path, "/assist/comment/machine/brief/list")) != null) return Comments("machine", a);
@@ -171,21 +132,13 @@ public class AppServer
         return null;
     }
 
-    // The path segments after prefix, or null when path is not under prefix (at least one segment).
-    static string[] Args(string path, string prefix)
-    {
-        if (!path.StartsWith(prefix + "/")) return null;
-        string[] a = path.Substring(prefix.Length + 1).Split('/', StringSplitOptions.RemoveEmptyEntries).Select(Uri.UnescapeDataString).ToArray();
-        return a.Length == 0 ? null : a;
-    }
+    // The path segments after prefix, or null when path is not under prefix.
+    static string[] Args(string path, string prefix) =>
+        path.StartsWith(prefix + "/") ? path.Substring(prefix.Length + 1).Split('/', StringSplitOptions.RemoveEmptyEntries) : null;
 
     static string Arg(string[] a, int i) => i < a.Length ? a[i] : null;
 
-    static JsonObject Parse(string body)
-    {
-        try { return JsonNode.Parse(body) as JsonObject; }
-        catch (JsonException) { return null; }
-    }
+    static JsonObject Parse(string body) => (JsonObject)JsonNode.Parse(body);
 
     static JsonObject Ok(JsonNode msg) => new JsonObject { ["success"] = true, ["msg"] = msg };
 
@@ -211,7 +164,7 @@ public class AppServer
     JsonArray FileList()
     {
         string filesJson = Path.Combine(dataDir, "files.json");
-        var meta = File.Exists(filesJson) ? (JsonObject)JsonNode.Parse(File.ReadAllText(filesJson)) : new JsonObject();
+        var meta = (JsonObject)JsonNode.Parse(File.ReadAllText(filesJson));
         var list = new JsonArray();
         var ids = new HashSet<string>();
         foreach (string file in Directory.GetFiles(Path.Combine(dataDir, "files")).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal))
@@ -233,7 +186,7 @@ public class AppServer
         {
             ["identifier"] = id,
             ["sha256"] = Convert.ToHexStringLower(SHA256.HashData(bytes)),
-            ["url"] = Url + "/files/" + Uri.EscapeDataString(file),
+            ["url"] = "~/files/" + file,
             ["etime"] = m?["etime"]?.GetValue<long>() ?? 0,
             ["width"] = m?["width"]?.GetValue<int>() ?? 0,
             ["height"] = m?["height"]?.GetValue<int>() ?? 0,
@@ -258,8 +211,6 @@ public class AppServer
         if (!(app["articles"][id] is JsonObject art)) return Fail("没有这个展示位");
         return Ok(new JsonObject
         {
-            ["id"] = id,
-            ["name"] = Clone(art["name"]),
             ["param"] = Clone(art["param"]) ?? new JsonArray(),
             ["spu"] = Spu(art["spu"]),
             ["surplus"] = Surplus(id, uid),
@@ -268,11 +219,9 @@ public class AppServer
 
     JsonObject Comments(string kind, string[] a)
     {
-        int start = int.TryParse(Arg(a, 1), out int s) ? s : 0;
-        int limit = int.TryParse(Arg(a, 2), out int l) ? l : 5;
         var page = new JsonArray();
         if (app["comments"][kind]?[a[0]] is JsonArray all)
-            foreach (var item in all.Skip(start).Take(limit))
+            foreach (var item in all.Skip(int.Parse(a[1])).Take(int.Parse(a[2])))
             {
                 var o = (JsonObject)Keys(item.DeepClone(), "user", "time", "total", "con", "img");
                 o["user"] ??= new JsonObject();
@@ -320,9 +269,7 @@ public class AppServer
         if (!(app["schedules"][id] is JsonObject s)) return Fail("没有这个活动");
         return Ok(new JsonObject
         {
-            ["id"] = id,
             ["type"] = Clone(s["type"]),
-            ["name"] = Clone(s["name"]),
             ["param"] = Clone(s["param"]) ?? new JsonArray(),
             ["spu"] = Spu(s["spu"]),
             ["fet"] = Machine(Str(s["mid"])),
@@ -336,12 +283,11 @@ public class AppServer
         return 2 * 6371000 * Math.Asin(Math.Min(1, Math.Sqrt(h)));
     }
 
-    static double Num(JsonNode n) => n is JsonValue v && v.TryGetValue(out string s) ? double.Parse(s, System.Globalization.CultureInfo.InvariantCulture) : n.GetValue<double>();
+    static double Num(JsonNode n) => n.GetValue<double>();
 
     JsonObject LbsList(JsonObject body)
     {
-        var loc = body?["loc"] ?? body?["location"];
-        if (loc?["longitude"] == null || loc["latitude"] == null) return Fail("缺少位置");
+        var loc = body["loc"];
         double lon = Num(loc["longitude"]), lat = Num(loc["latitude"]), radius = Num(app["lbs"]["radius"]);
         var list = new JsonArray();
         foreach (var item in app["lbs"]["items"].AsArray())
@@ -350,17 +296,13 @@ public class AppServer
             if (d > radius) continue;
             string sid = Str(item["schedule"]);
             var s = app["schedules"][sid];
-            var mould = Keys(Clone(item["mould"]) ?? new JsonObject(), "threeD", "twoD", "pic");
+            var mould = Keys(Clone(item["mould"]) ?? new JsonObject(), "threeD", "pic");
             list.Add(new JsonObject
             {
                 ["id"] = Clone(item["id"]),
-                ["type"] = Clone(s?["type"]),
-                ["name"] = Clone(s?["name"]),
-                ["dist"] = Math.Round(d, 1),
-                ["location"] = x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + y.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                ["gps"] = new JsonObject { ["type"] = "Point", ["coordinates"] = new JsonArray(x, y) },
+                ["gps"] = new JsonObject { ["coordinates"] = new JsonArray(x, y) },
                 ["mould"] = mould,
-                ["schedule"] = new JsonObject { ["id"] = sid, ["type"] = Clone(s?["type"]), ["name"] = Clone(s?["name"]), ["mould"] = mould.DeepClone() },
+                ["schedule"] = new JsonObject { ["id"] = sid, ["type"] = Clone(s?["type"]), ["mould"] = mould.DeepClone() },
             });
         }
         return Ok(list);
@@ -377,8 +319,8 @@ public class AppServer
     JsonObject Apply(JsonObject body, string time, string sign)
     {
         var r = new JsonObject { ["success"] = false, ["type"] = "-1", ["msg"] = null, ["name"] = null, ["thumb"] = null, ["mould"] = null };
-        string uid = Str(body?["userId"]), dev = Str(body?["deviceId"]), aid = Str(body?["articleId"]);
-        if (uid == null || aid == null || time == null || sign == null || Md5(uid + dev + aid + time) != sign)
+        string uid = Str(body["userId"]), dev = Str(body["deviceId"]), aid = Str(body["articleId"]);
+        if (Md5(uid + dev + aid + time) != sign)
         {
             r["msg"] = "签名错误";
             return r;

@@ -4,58 +4,38 @@ using System.Linq;
 
 namespace UnityEngine
 {
+    // The native activity: one test device's values (its location settable by the host).
     public static class AndroidHost
     {
         public static string Location = "121.470626,31.196298";
-        public static string VersionName = "1.0.0";
-        public static int VersionCode = 1;
-        public static string DeviceId = "860000000000001";
-        public static string UserId = "u1001";
-        public static string UserMobile = "13800138000";
-        public static string CityId = "1";
-        public static string AppOS = "android";
-        public static string AppId = "1";
 
-        internal static object Get(string method)
+        internal static object Get(string method) => method switch
         {
-            switch (method)
-            {
-                case "GetVersionName": return VersionName;
-                case "GetVersionCode": return VersionCode;
-                case "GetDeviceId": return DeviceId;
-                case "GetUserId": return UserId;
-                case "GetUserMobile": return UserMobile;
-                case "GetLocationInfo": return Location;
-                case "GetCityId": return CityId;
-                case "GetAppOS": return AppOS;
-                case "GetAppId": return AppId;
-            }
-            return null;
-        }
+            "GetVersionName" => "1.0.0",
+            "GetVersionCode" => 1,
+            "GetDeviceId" => "860000000000001",
+            "GetUserId" => "u1001",
+            "GetUserMobile" => "13800138000",
+            "GetLocationInfo" => Location,
+            "GetCityId" => "1",
+            "GetAppOS" => "android",
+            "GetAppId" => "1",
+            _ => null
+        };
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
+        // A notification to the native app, printed as "host: Name(args)".
         public void Call(string methodName, params object[] args) =>
             Player.Output("host: " + methodName + "(" + string.Join(", ", args.Select(a => a?.ToString() ?? "null")) + ")");
-        public T Call<T>(string methodName, params object[] args)
-        {
-            object v = AndroidHost.Get(methodName);
-            if (v == null) { Call(methodName, args); return default; }
-            return (T)Convert.ChangeType(v, typeof(T));
-        }
-        public void Dispose() { }
+        public T Call<T>(string methodName, params object[] args) => (T)Convert.ChangeType(AndroidHost.Get(methodName), typeof(T));
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        readonly string className;
-        public AndroidJavaClass(string className) { this.className = className; }
-        public T GetStatic<T>(string fieldName)
-        {
-            if (className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject))
-                return (T)(object)new AndroidJavaObject();
-            throw new InvalidOperationException("No such static field: " + className + "." + fieldName);
-        }
+        public AndroidJavaClass(string className) { }
+        // Only UnityPlayer.currentActivity is asked for.
+        public T GetStatic<T>(string fieldName) => (T)(object)new AndroidJavaObject();
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in of Unity's Object.Instantiate copy (a serialisation-like deep copy of a GameObject hierarchy), for running the scripts outside Unity.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -8,13 +7,10 @@ namespace UnityEngine
 {
     static class Cloner
     {
-        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        static readonly Assembly engine = typeof(Object).Assembly;
-
         internal static Object Clone(Object original)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? ((Component)original).gameObject;
+            var src = (GameObject)original;
             var map = new Dictionary<Object, Object>();
             var made = new List<GameObject>();
             GameObject copy = CopyTree(src, map, made);
@@ -22,11 +18,10 @@ namespace UnityEngine
             copy.transform.localPosition = src.transform.position;
             copy.transform.localRotation = src.transform.rotation;
             foreach (var pair in map)
-                if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, c.GetType(), map);
-            if (!Player.building)
-                foreach (var g in made)
-                    if (g.activeInHierarchy) foreach (var c in g.components.ToArray()) Lifecycle.Awaken(c);
-            return map[original];
+                if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
+            foreach (var g in made)
+                if (g.activeInHierarchy) foreach (var c in g.components.ToArray()) Lifecycle.Awaken(c);
+            return copy;
         }
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map, List<GameObject> made)
@@ -58,53 +53,24 @@ namespace UnityEngine
             return g;
         }
 
-        static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map, int depth = 0)
+        // Copies the serialized state: values, strings and object references (those inside the copied
+        // hierarchy point at their copies). Other references (events, lists) stay as the new component
+        // made them, since runtime listeners are not copied. A script's fields count when public or
+        // [SerializeField]; the engine's own components copy all their fields.
+        static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
-            for (var tp = type; tp != null && tp != typeof(Component) && tp != typeof(Object) && tp != typeof(object); tp = tp.BaseType)
+            for (var tp = from.GetType(); tp != typeof(Component); tp = tp.BaseType)
             {
                 if (tp == typeof(Transform) || tp == typeof(MonoBehaviour)) continue;
-                bool ours = tp.Assembly == engine;
-                foreach (var f in tp.GetFields(All))
+                bool ours = tp.Assembly == typeof(Object).Assembly;
+                foreach (var f in tp.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute)) || !ours && (f.IsInitOnly || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-                    if (Copy(f.GetValue(from), f.FieldType, map, depth, out object v)) f.SetValue(to, v);
+                    if (!ours && (f.IsInitOnly || !f.IsPublic && !f.IsDefined(typeof(SerializeField)))) continue;
+                    object v = f.GetValue(from);
+                    if (v is Object o) f.SetValue(to, map.TryGetValue(o, out var m) ? m : o);
+                    else if (v is string || v is ValueType) f.SetValue(to, v);
                 }
             }
-        }
-
-        static bool Copy(object v, Type type, Dictionary<Object, Object> map, int depth, out object result)
-        {
-            result = v;
-            if (v == null) return !typeof(Delegate).IsAssignableFrom(type);
-            if (v is Delegate) return false;
-            if (v is Object o) { if (map.TryGetValue(o, out var m)) result = m; return true; }
-            Type t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return true;
-            if (depth > 7) return false;
-            if (v is Array a)
-            {
-                var el = t.GetElementType();
-                var list = new List<object>();
-                foreach (var x in a) if (Copy(x, el, map, depth + 1, out var y)) list.Add(y);
-                var na = Array.CreateInstance(el, list.Count);
-                for (int i = 0; i < list.Count; i++) na.SetValue(list[i], i);
-                result = na;
-                return true;
-            }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var el = t.GetGenericArguments()[0];
-                var nl = (IList)Activator.CreateInstance(t);
-                foreach (var x in (IList)v) if (Copy(x, el, map, depth + 1, out var y)) nl.Add(y);
-                result = nl;
-                return true;
-            }
-            if (t.Assembly != engine && t.GetCustomAttribute<SerializableAttribute>() == null) return false;
-            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return false;
-            if (typeof(IDictionary).IsAssignableFrom(t)) return false;
-            result = Activator.CreateInstance(t, true);
-            CopyFields(v, result, t, map, depth + 1);
-            return true;
         }
     }
 }

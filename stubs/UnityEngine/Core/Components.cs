@@ -13,8 +13,7 @@ namespace UnityEngine
             get
             {
                 foreach (var go in Player.scene)
-                    if (!go.destroyed && go.tag == "MainCamera" && go.activeInHierarchy)
-                        foreach (var c in go.components) if (c is Camera cam && cam.enabled) return cam;
+                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() is Camera cam) return cam;
                 return null;
             }
         }
@@ -36,25 +35,19 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Transform transform => collider?.transform;
+        public Transform transform => collider.transform;
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
-    public class Collider : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
+    public class Collider : Component { }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
     }
 
@@ -67,19 +60,16 @@ namespace UnityEngine
             float best = maxDistance;
             foreach (var go in Player.scene)
             {
-                if (go.destroyed || !go.activeInHierarchy) continue;
+                if (!go.activeInHierarchy) continue;
                 foreach (var box in go.components.OfType<BoxCollider>())
                 {
-                    if (!box.enabled) continue;
-                    Vector3 s = go.transform.lossyScale;
-                    Vector3 c = go.transform.position + Vector3.Scale(box.center, s);
-                    Vector3 h = Vector3.Scale(s, box.size);
-                    h = new Vector3(Math.Abs(h.x), Math.Abs(h.y), Math.Abs(h.z)) / 2;
+                    Vector3 s = go.transform.lossyScale, c = go.transform.position, h = Vector3.Scale(s, box.size);
                     if (s.x == 0 || s.y == 0 || s.z == 0) continue; // scaled to nothing: not hit, as in Unity
+                    h = new Vector3(Math.Abs(h.x), Math.Abs(h.y), Math.Abs(h.z)) / 2;
                     if (Slab(ray, c - h, c + h, out float t) && t <= best)
                     {
                         best = t;
-                        hit = new RaycastHit { collider = box, distance = t, point = ray.GetPoint(t) };
+                        hit = new RaycastHit { collider = box, point = ray.origin + ray.direction * t };
                     }
                 }
             }
@@ -111,7 +101,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public bool freezeRotation { get; set; }
+        public bool freezeRotation;
     }
 
     public class Animator : Behaviour
@@ -130,14 +120,13 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader { get; set; }
+        public Shader shader;
         public Texture mainTexture { get; set; }
-        public Material(Shader shader) { this.shader = shader; name = shader?.name; }
+        public Material(Shader shader) { }
     }
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public Material material { get; set; }
     }
 
@@ -145,8 +134,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; set; }
+        public int height { get; set; }
     }
 
     public class Texture2D : Texture
@@ -155,7 +144,7 @@ namespace UnityEngine
         // Reads a PNG's size from its IHDR header (bytes 16..23).
         public bool LoadImage(byte[] data)
         {
-            if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
+            if (data.Length < 24 || data[0] != 0x89 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
             width = BE(data, 16);
             height = BE(data, 20);
             return true;
@@ -165,10 +154,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name };
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool inScene)
         {
@@ -41,7 +40,6 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(type))
             {
-                if (type.IsInstanceOfType(transform)) return transform;
                 var rt = (Transform)Activator.CreateInstance(type, true);
                 transform.ReplaceWith(rt);
                 components[0] = transform = rt;
@@ -68,12 +66,10 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            if (name == null) return null;
-            string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+            string[] parts = name.Split('/', 2);
             foreach (var go in Player.scene)
             {
-                if (go.destroyed || go.name != parts[0] || !go.activeInHierarchy) continue;
-                if (name.StartsWith("/") && go.transform.parent != null) continue;
+                if (go.name != parts[0] || !go.activeInHierarchy) continue;
                 if (parts.Length == 1) return go;
                 var t = go.transform.Find(parts[1]);
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
@@ -82,15 +78,13 @@ namespace UnityEngine
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Player.scene.Where(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
+            Player.scene.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
             var go = new GameObject(type.ToString());
             go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
-            var box = go.AddComponent<BoxCollider>();
-            if (type == PrimitiveType.Quad) box.size = new Vector3(1, 1, 0);
-            else if (type == PrimitiveType.Plane) box.size = new Vector3(10, 0, 10);
+            go.AddComponent<BoxCollider>().size = new Vector3(1, 1, 0);
             return go;
         }
     }

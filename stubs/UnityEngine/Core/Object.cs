@@ -8,8 +8,7 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        string _name = "";
-        public virtual string name { get => _name; set => _name = value ?? ""; }
+        public virtual string name { get; set; } = "";
 
         static bool Dead(Object o) => (object)o == null || o.destroyed;
         public static implicit operator bool(Object o) => !Dead(o);
@@ -37,7 +36,7 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type)
         {
             foreach (var go in Player.scene)
-                if (!go.destroyed && go.activeInHierarchy)
+                if (go.activeInHierarchy)
                     foreach (var c in go.components)
                         if (type.IsInstanceOfType(c)) return c;
             return null;
@@ -49,32 +48,13 @@ namespace UnityEngine
     {
         internal GameObject go;
         public GameObject gameObject => go;
-        public Transform transform => go?.transform;
+        public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
-        public string tag { get => go.tag; set => go.tag = value; }
+        public string tag => go.tag;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
     }
 
-    public class Behaviour : Component
-    {
-        bool _enabled = true;
-        public bool enabled
-        {
-            get => _enabled;
-            set
-            {
-                if (_enabled == value) return;
-                _enabled = value;
-                if (this is MonoBehaviour mb && mb.awoken && !destroyed && go.activeInHierarchy)
-                {
-                    if (value && !mb.onEnabled) { mb.onEnabled = true; Lifecycle.Call(mb, "OnEnable"); }
-                    else if (!value && mb.onEnabled) { mb.onEnabled = false; Lifecycle.Call(mb, "OnDisable"); }
-                }
-            }
-        }
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -82,7 +62,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) return null;
             if (destroyed || !go.activeInHierarchy)
             {
                 Player.Output("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
@@ -104,19 +83,16 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal readonly int startFrame = Player.frame;
+        readonly int startFrame = Player.frame;
         internal bool done;
-        Coroutine waitFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
         internal void Resume()
         {
             if (done || startFrame == Player.frame) return;
-            if (!owner || !owner.gameObject.activeInHierarchy) { done = true; return; }
-            if (waitFor != null && !waitFor.done) return;
-            waitFor = null;
-            Step();
+            if (!owner || !owner.gameObject.activeInHierarchy) done = true;
+            else Step();
         }
 
         internal void Step()
@@ -127,24 +103,16 @@ namespace UnityEngine
                 {
                     var top = stack.Peek();
                     if (!top.MoveNext()) { stack.Pop(); continue; }
-                    object cur = top.Current;
-                    if (cur is IEnumerator nested) { stack.Push(nested); continue; }
-                    if (cur is Coroutine c && !c.done) waitFor = c;
-                    return;
+                    if (!(top.Current is IEnumerator nested)) return;
+                    stack.Push(nested);
                 }
             }
             catch (Exception e) { Lifecycle.Report(e); }
             done = true;
-            foreach (var w in Player.coroutines.ToArray())
-                if (w.waitFor == this && !w.done)
-                {
-                    w.waitFor = null;
-                    if (!w.owner || !w.owner.gameObject.activeInHierarchy) w.done = true; else w.Step();
-                }
         }
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum PrimitiveType { Quad }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }

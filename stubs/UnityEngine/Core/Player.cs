@@ -12,7 +12,6 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
         public static string ActiveScene;
         public static event Action OnFrame;
-        public static event Action OnReset;
 
         internal static readonly List<GameObject> scene = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -21,13 +20,19 @@ namespace UnityEngine
         internal static int frame;
         internal static string pendingScene;
 
-        public static IEnumerable<GameObject> AllObjects() => scene.Where(g => !g.destroyed).ToList();
+        public static IEnumerable<GameObject> AllObjects() => scene.ToList();
+
+        // Destroys every object, with OnDisable/OnDestroy.
+        static void Unload()
+        {
+            foreach (var go in scene.ToList())
+                if (go.transform.parent == null) Lifecycle.Kill(go);
+        }
 
         public static void LoadScene(string name)
         {
             pendingScene = null;
-            foreach (var go in scene.ToList())
-                if (!go.destroyed && go.transform.parent == null) Lifecycle.Kill(go, true);
+            Unload();
             ActiveScene = name;
             building = true;
             try { SceneBuilder?.Invoke(name); }
@@ -41,7 +46,7 @@ namespace UnityEngine
         {
             if (pendingScene != null) LoadScene(pendingScene);
             frame++;
-            var live = scene.Where(g => !g.destroyed).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            var live = scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
             foreach (var mb in live)
                 if (mb.awoken && !mb.started && Lifecycle.Runs(mb)) { mb.started = true; Lifecycle.Call(mb, "Start"); }
             foreach (var mb in live)
@@ -54,8 +59,8 @@ namespace UnityEngine
             foreach (var o in dq)
             {
                 if (o.destroyed) continue;
-                if (o is GameObject go) Lifecycle.Kill(go, true);
-                else if (o is Component c && !(c is Transform)) Lifecycle.KillComponent(c, true);
+                if (o is GameObject go) Lifecycle.Kill(go);
+                else Lifecycle.KillComponent((Component)o);
             }
             Input.EndFrame();
         }
@@ -67,16 +72,13 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in scene.ToList()) Lifecycle.Kill(go, false);
-            scene.Clear();
+            Unload();
             coroutines.Clear();
             destroyQueue.Clear();
             pendingScene = null;
             ActiveScene = null;
-            building = false;
             frame = 0;
             Input.Reset();
-            OnReset?.Invoke();
         }
     }
 
@@ -84,7 +86,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
 
-        internal static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
+        internal static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.gameObject.activeInHierarchy;
 
         static MethodInfo Find(Type type, string name)
         {
@@ -96,12 +98,7 @@ namespace UnityEngine
 
         internal static void Call(MonoBehaviour mb, string name)
         {
-            var m = Find(mb.GetType(), name);
-            if (m == null) return;
-            try
-            {
-                if (m.Invoke(mb, null) is System.Collections.IEnumerator e) mb.StartCoroutine(e);
-            }
+            try { Find(mb.GetType(), name)?.Invoke(mb, null); }
             catch (TargetInvocationException e) { Report(e.InnerException); }
         }
 
@@ -116,7 +113,7 @@ namespace UnityEngine
             if (!(c is MonoBehaviour mb) || mb.awoken || mb.destroyed) return;
             mb.awoken = true;
             Call(mb, "Awake");
-            if (mb.enabled && !mb.onEnabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
+            if (!mb.onEnabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
             {
                 mb.onEnabled = true;
                 Call(mb, "OnEnable");
@@ -134,7 +131,7 @@ namespace UnityEngine
                 if (on)
                 {
                     if (!mb.awoken) Awaken(mb);
-                    else if (mb.enabled && !mb.onEnabled) { mb.onEnabled = true; Call(mb, "OnEnable"); }
+                    else if (!mb.onEnabled) { mb.onEnabled = true; Call(mb, "OnEnable"); }
                 }
                 else
                 {
@@ -146,24 +143,24 @@ namespace UnityEngine
                 if (ch.gameObject.activeSelf && ch.gameObject.activeInHierarchy == on) ActiveChanged(ch.gameObject);
         }
 
-        internal static void KillComponent(Component c, bool callbacks)
+        internal static void KillComponent(Component c)
         {
             if (c is MonoBehaviour mb)
             {
-                if (callbacks && mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
-                if (callbacks && mb.awoken) Call(mb, "OnDestroy");
+                if (mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
+                if (mb.awoken) Call(mb, "OnDestroy");
                 mb.StopAllCoroutines();
             }
             c.go.components.Remove(c);
             c.destroyed = true;
         }
 
-        internal static void Kill(GameObject go, bool callbacks)
+        internal static void Kill(GameObject go)
         {
             if (go.destroyed) return;
-            foreach (var ch in go.transform.children.ToList()) Kill(ch.gameObject, callbacks);
+            foreach (var ch in go.transform.children.ToList()) Kill(ch.gameObject);
             foreach (var c in go.components.ToList())
-                if (c is MonoBehaviour) KillComponent(c, callbacks);
+                if (c is MonoBehaviour) KillComponent(c);
             go.transform._parent?.children.Remove(go.transform);
             go.transform._parent = null;
             go.transform.destroyed = true;
@@ -180,15 +177,14 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        public static int width => 1080;
+        public static int height => 1920;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Player.Output(message?.ToString() ?? "Null");
         public static void LogError(object message) => Log(message);
-        public static void LogWarning(object message) => Log(message);
         public static void DrawLine(Vector3 start, Vector3 end) { }
     }
 }

@@ -6,7 +6,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { WindowsPlayer, IPhonePlayer, Android }
 
     public static class Application
     {
@@ -34,7 +34,7 @@ namespace UnityEngine
             get
             {
                 string f = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-                if (f != file || values == null)
+                if (f != file)
                 {
                     file = f;
                     values = File.Exists(f) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(f)) : new Dictionary<string, string>();
@@ -48,7 +48,7 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             Values[key] = value;
-            File.WriteAllText(file, JsonSerializer.Serialize(values, new JsonSerializerOptions { WriteIndented = true }));
+            File.WriteAllText(file, JsonSerializer.Serialize(values));
         }
     }
 }

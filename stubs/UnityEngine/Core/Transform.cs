@@ -1,6 +1,8 @@
 // Stand-in of Unity's Transform and RectTransform (UnityEngine), for running the scripts outside Unity.
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,7 +17,6 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
-        public Transform root => _parent == null ? this : _parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator()
@@ -23,11 +24,9 @@ namespace UnityEngine
             for (int i = 0; i < children.Count; i++) yield return children[i];
         }
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == _parent) return;
-            for (var a = p; a != null; a = a._parent) if (a == this) return;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             bool before = go.activeInHierarchy;
@@ -65,7 +64,7 @@ namespace UnityEngine
             get => _parent == null ? localRotation : _parent.rotation * localRotation;
             set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
         public Vector3 right => rotation * Vector3.right;
@@ -84,40 +83,28 @@ namespace UnityEngine
             return new Vector3(Div(p.x, localScale.x), Div(p.y, localScale.y), Div(p.z, localScale.z));
         }
 
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        public void Rotate(Vector3 axis, float angle, Space relativeTo) => Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
+        public void Rotate(Vector3 eulers, Space relativeTo) => Turn(Quaternion.Euler(eulers), relativeTo);
+        public void Rotate(float x, float y, float z) => Turn(Quaternion.Euler(x, y, z), Space.Self);
+        void Turn(Quaternion q, Space relativeTo)
         {
-            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            var q = Quaternion.Euler(eulers);
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-        public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Vector3 target) => LookAt(target, Vector3.up);
-        public void LookAt(Vector3 target, Vector3 worldUp)
+        // Forward at the target, no roll (Unity's LookRotation with world up).
+        public void LookAt(Transform target)
         {
-            Vector3 d = target - position;
-            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+            Vector3 d = target.position - position;
+            if (d.sqrMagnitude > 1e-12f)
+                rotation = Quaternion.Euler((float)(-Math.Atan2(d.y, Math.Sqrt(d.x * d.x + d.z * d.z)) * Mathf.Rad2Deg), (float)(Math.Atan2(d.x, d.z) * Mathf.Rad2Deg), 0);
         }
 
         public Transform Find(string path)
         {
             Transform t = this;
             foreach (var part in path.Split('/'))
-            {
-                Transform next = null;
-                foreach (var c in t.children) if (c.go.name == part) { next = c; break; }
-                if (next == null) return null;
-                t = next;
-            }
+                if ((t = t.children.FirstOrDefault(c => c.go.name == part)) == null) return null;
             return t;
         }
         public Transform FindChild(string path) => Find(path);
@@ -130,16 +117,9 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
+        public enum Axis { Vertical }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) =>
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+        public Rect rect => new Rect(0, 0, sizeDelta.x, sizeDelta.y);
+        public void SetSizeWithCurrentAnchors(Axis axis, float size) => sizeDelta = new Vector2(sizeDelta.x, size);
     }
 }

@@ -5,29 +5,28 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum RotateMode { Fast, LocalAxisAdd }
-    public enum LoopType { Restart, Incremental }
+    public enum RotateMode { LocalAxisAdd }
+    public enum LoopType { Incremental }
     public delegate void TweenCallback();
 
     public abstract class Tween
     {
-        internal object target;
+        internal Transform target;
         internal float duration, elapsed;
         internal int loops = 1;
-        internal LoopType loopType;
         internal bool autoKill = true, playing = true, active = true, complete;
         internal TweenCallback onComplete;
-        internal abstract void Apply(float f, int loop);
+        internal abstract void Apply(float k);
 
+        // Loops (-1: forever) go on incrementally from where the last one ended.
         internal void Step(float dt)
         {
             if (!active || !playing) return;
-            if (target is UnityEngine.Object o && !o) { active = false; return; }
+            if (!target) { active = false; return; }
             elapsed += dt;
-            float pos = duration > 0 ? elapsed / duration : 0;
-            bool done = duration <= 0 || (loops >= 0 && pos >= loops);
-            int loop = done ? loops - 1 : (int)pos;
-            Apply(done ? 1 : pos - loop, loop);
+            float pos = elapsed / duration;
+            bool done = loops >= 0 && pos >= loops;
+            Apply(done ? loops : pos);
             if (!done) return;
             complete = true;
             playing = false;
@@ -44,16 +43,15 @@ namespace DG.Tweening
         Vector3 from;
         bool started;
 
-        internal Tweener(object target, Func<Vector3> get, Action<Vector3> set, Vector3 to, float duration)
+        internal Tweener(Transform target, Func<Vector3> get, Action<Vector3> set, Vector3 to, float duration)
         {
             this.target = target; this.get = get; this.set = set; this.to = to; this.duration = duration;
             DOTween.Add(this);
         }
 
-        internal override void Apply(float f, int loop)
+        internal override void Apply(float k)
         {
             if (!started) { from = get(); started = true; }
-            float k = loopType == LoopType.Incremental ? loop + f : f;
             set(from + (to - from) * k);
         }
     }
@@ -72,11 +70,10 @@ namespace DG.Tweening
             live.RemoveAll(t => !t.active);
         }
 
-        // True when a live, playing tween animates target (a Transform, or a GameObject's transform).
+        // True when a live, playing tween animates this transform.
         public static bool IsTweening(object target)
         {
-            return live.Exists(t => t.active && t.playing &&
-                (ReferenceEquals(t.target, target) || (t.target is Component c && ReferenceEquals(c.gameObject, target))));
+            return live.Exists(t => t.active && t.playing && ReferenceEquals(t.target, target));
         }
     }
 
@@ -98,15 +95,12 @@ namespace DG.Tweening
         }
 
         // LocalAxisAdd turns by the given Euler angles about the object's own axes.
-        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode)
         {
-            if (mode != RotateMode.LocalAxisAdd)
-                return new Tweener(t, () => t.eulerAngles, v => t.eulerAngles = v, endValue, duration);
             Vector3 done = Vector3.zero;
             return new Tweener(t, () => Vector3.zero, v =>
             {
-                Quaternion step = Quaternion.Euler(v - done);
-                t.rotation = t.rotation * step;
+                t.rotation = t.rotation * Quaternion.Euler(v - done);
                 done = v;
             }, endValue, duration);
         }
@@ -114,14 +108,13 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
-            t.loops = loops == 0 ? 1 : loops;
-            t.loopType = loopType;
+            t.loops = loops;
             return t;
         }
 
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
+        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
         {
             t.autoKill = autoKillOnCompletion;
             return t;

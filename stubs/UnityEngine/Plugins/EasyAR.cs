@@ -2,6 +2,7 @@
 // No camera here: the host says which image target is seen (EasyARHost.Found/Lost) and which code is read (Scan).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace EasyAR
@@ -34,8 +35,8 @@ namespace EasyAR
     public class ImageTrackerBaseBehaviour : MonoBehaviour
     {
         public bool IsTracking { get; private set; }
-        public bool StartTrack() { IsTracking = true; return true; }
-        public bool StopTrack() { IsTracking = false; return true; }
+        public void StartTrack() => IsTracking = true;
+        public void StopTrack() => IsTracking = false;
     }
 
     public class ImageTrackerBehaviour : ImageTrackerBaseBehaviour { }
@@ -81,8 +82,7 @@ namespace EasyAR
 
     public class VideoPlayerBaseBehaviour : MonoBehaviour
     {
-        public int Position { get; private set; }
-        public bool Seek(int position) { Position = position; return true; }
+        public void Seek(int position) { }
     }
 
     public class VideoPlayerBehaviour : VideoPlayerBaseBehaviour { }
@@ -99,28 +99,19 @@ namespace EasyAR
             }
         }
 
-        static ImageTargetBaseBehaviour FindTarget(string name)
-        {
-            foreach (ImageTargetBaseBehaviour t in All<ImageTargetBaseBehaviour>())
-                if (t.gameObject.name == name) return t;
-            return null;
-        }
+        static ImageTargetBaseBehaviour FindTarget(string name) => All<ImageTargetBaseBehaviour>().FirstOrDefault(t => t.gameObject.name == name);
 
-        // Raises TargetFound on the target named so while its tracker tracks; false when nothing was raised.
-        public static bool Found(string targetName)
+        // Raises TargetFound on the target named so while its tracker tracks.
+        public static void Found(string targetName)
         {
             ImageTargetBaseBehaviour t = FindTarget(targetName);
-            ImageTrackerBaseBehaviour tracker = !t ? null : t.ImageTracker ? t.ImageTracker : FindTracker();
-            if (!tracker || !tracker.IsTracking) return false;
-            t.OnFound();
-            return true;
+            if (t && t.ImageTracker && t.ImageTracker.IsTracking) t.OnFound();
         }
 
-        public static bool Lost(string targetName)
+        public static void Lost(string targetName)
         {
             ImageTargetBaseBehaviour t = FindTarget(targetName);
             if (t) t.OnLost();
-            return t;
         }
 
         public static void Scan(string text)
@@ -128,10 +119,6 @@ namespace EasyAR
             foreach (AugmenterBaseBehaviour a in All<AugmenterBaseBehaviour>()) a.OnTextMessage(text);
         }
 
-        internal static ImageTrackerBaseBehaviour FindTracker()
-        {
-            foreach (ImageTrackerBaseBehaviour tr in All<ImageTrackerBaseBehaviour>()) return tr;
-            return null;
-        }
+        internal static ImageTrackerBaseBehaviour FindTracker() => All<ImageTrackerBaseBehaviour>().FirstOrDefault();
     }
 }

@@ -17,9 +17,6 @@ public class iTween
         live[target] = new Scale { from = target.transform.localScale, to = scale, time = time };
     }
 
-    // Number of running iTweens on target (0 or 1 here).
-    public static int Count(GameObject target) { return live.ContainsKey(target) ? 1 : 0; }
-
     static void Step()
     {
         foreach (KeyValuePair<GameObject, Scale> kv in new List<KeyValuePair<GameObject, Scale>>(live))
@@ -27,7 +24,7 @@ public class iTween
             Scale s = kv.Value;
             if (!kv.Key) { live.Remove(kv.Key); continue; }
             s.elapsed += Time.deltaTime;
-            float f = s.time > 0 ? Math.Min(1f, s.elapsed / s.time) : 1f;
+            float f = Math.Min(1f, s.elapsed / s.time);
             kv.Key.transform.localScale = s.from + (s.to - s.from) * f;
             if (f >= 1f) live.Remove(kv.Key);
         }

@@ -14,11 +14,10 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
     }
 
-    public enum EventTriggerType { PointerClick = 4, Drag = 5, EndDrag = 14 }
+    public enum EventTriggerType { PointerClick, Drag, EndDrag }
 
     public class EventTrigger : MonoBehaviour
     {
@@ -26,16 +25,16 @@ namespace UnityEngine.EventSystems
 
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 
-        public List<Entry> triggers { get; set; } = new List<Entry>();
+        public List<Entry> triggers { get; } = new List<Entry>();
 
         void Execute(EventTriggerType id, BaseEventData eventData)
         {
             foreach (Entry e in triggers.ToArray())
-                if (e.eventID == id && e.callback != null) e.callback.Invoke(eventData);
+                if (e.eventID == id) e.callback.Invoke(eventData);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }

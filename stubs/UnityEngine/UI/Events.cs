@@ -1,32 +1,20 @@
 // Stand-in of Unity's UnityEvent and UnityAction (UnityEngine.Events), for running the scripts outside Unity.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
-        readonly List<Delegate> calls = new List<Delegate>();
-        protected void Add(Delegate call) { if (call != null) calls.Add(call); }
-        protected void Remove(Delegate call) { calls.RemoveAll(c => c.Equals(call)); }
-        protected Delegate[] Calls() { return calls.ToArray(); }
-        public void RemoveAllListeners() { calls.Clear(); }
+        UnityAction calls;
+        public void AddListener(UnityAction call) => calls += call;
+        public void Invoke() => calls?.Invoke();
     }
 
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent<T0>
     {
-        public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
-        public void Invoke() { foreach (UnityAction c in Calls()) c(); }
-    }
-
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Calls()) c(arg0); }
+        UnityAction<T0> calls;
+        public void AddListener(UnityAction<T0> call) => calls += call;
+        public void Invoke(T0 arg0) => calls?.Invoke(arg0);
     }
 }

@@ -6,13 +6,13 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public virtual Color color { get; set; } = Color.white;
+        public Color color { get; set; } = Color.white;
     }
 
     public class Text : Graphic
     {
-        public virtual string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
+        public string text { get; set; } = "";
+        const int fontSize = 14;
 
         // Line count times line height; lines wrap at the rect's width (about one character per fontSize).
         public float preferredHeight
@@ -20,8 +20,7 @@ namespace UnityEngine.UI
             get
             {
                 if (string.IsNullOrEmpty(text)) return 0;
-                RectTransform rt = GetComponent<RectTransform>();
-                float width = rt != null ? rt.rect.width : 0;
+                float width = GetComponent<RectTransform>().rect.width;
                 int perLine = width >= fontSize ? (int)(width / fontSize) : int.MaxValue;
                 int lines = 0;
                 foreach (string line in text.Split('\n'))
@@ -44,13 +43,13 @@ namespace UnityEngine.UI
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
     public class Scrollbar : Selectable
     {
         public class ScrollEvent : UnityEvent<float> { }
-        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
+        public ScrollEvent onValueChanged { get; } = new ScrollEvent();
         float current;
 
         public float value
@@ -68,12 +67,12 @@ namespace UnityEngine.UI
 
     public class LayoutElement : MonoBehaviour
     {
-        public float preferredHeight { get; set; } = -1;
+        public float preferredHeight;
     }
 
     public class GridLayoutGroup : MonoBehaviour
     {
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
+        public Vector2 spacing;
     }
 }
