@@ -35,17 +35,11 @@ public static class JsonDataExtensions
 
     public static long ValueAsLong(this JsonData data)
     {
-        if (data == null)
+        // Whole numbers are read exactly; anything else goes through ValueAsDouble.
+        long l;
+        if (long.TryParse(ValueAsString(data), NumberStyles.Integer, CultureInfo.InvariantCulture, out l))
         {
-            return 0;
-        }
-        if (data.IsInt)
-        {
-            return (int)data;
-        }
-        if (data.IsLong)
-        {
-            return (long)data;
+            return l;
         }
         return (long)ValueAsDouble(data);
     }
