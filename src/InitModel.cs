@@ -77,7 +77,7 @@ public class InitModel : MonoBehaviour {
         Dictionary<string, string> headers = new Dictionary<string, string>();
         if (AppSettings.IsUnity)
         {
-            // In the editor the city is fixed to "1"; on a device the user's city from S is sent.
+            // In the editor the city is fixed to "1"; on a device the user's city from AppSettings is sent.
             headers.Add("cid", "1");
         }
         else

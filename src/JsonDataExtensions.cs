@@ -46,18 +46,6 @@ public static class JsonDataExtensions
 
     public static double ValueAsDouble(this JsonData data)
     {
-        if (data == null)
-        {
-            return 0;
-        }
-        if (data.IsDouble)
-        {
-            return (double)data;
-        }
-        if (data.IsBoolean)
-        {
-            return (bool)data ? 1 : 0;
-        }
         double d;
         double.TryParse(ValueAsString(data), NumberStyles.Float, CultureInfo.InvariantCulture, out d);
         return d;
@@ -65,18 +53,7 @@ public static class JsonDataExtensions
 
     public static bool ValueAsBoolean(this JsonData data)
     {
-        if (data == null)
-        {
-            return false;
-        }
-        if (data.IsBoolean)
-        {
-            return (bool)data;
-        }
-        if (data.IsString)
-        {
-            return "true".Equals(((string)data).Trim().ToLower()) || ValueAsDouble(data) != 0;
-        }
-        return ValueAsDouble(data) != 0;
+        string s = ValueAsString(data);
+        return s != null && ("true".Equals(s.Trim().ToLower()) || ValueAsDouble(data) != 0);
     }
 }
