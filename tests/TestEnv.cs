@@ -37,6 +37,13 @@ public static class TestEnv
         Host.Start(scene);
     }
 
+    /// <summary>Stops the server, so every later request fails as on a lost network (the next Start makes a new one).</summary>
+    public static void StopServer()
+    {
+        server.Stop();
+        server = null;
+    }
+
     /// <summary>Starts at Init, syncs, then jumps to scene as the native app would.</summary>
     public static void StartIn(string scene)
     {
