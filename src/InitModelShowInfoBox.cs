@@ -198,6 +198,9 @@ public class InitModelShowInfoBox : MonoBehaviour {
 		View2.transform.FindChild("Viewport").FindChild("Content").localPosition = new Vector3(0f, 0f, 0f);
 		View4.transform.FindChild("Viewport").FindChild("Content").localPosition = new Vector3(0f, 0f, 0f);
 
+		// 停止上一个产品未完成的请求，其结果不再加入新列表
+		StopAllCoroutines();
+
 		// 评论重置 start 设值为 0
 		start = 0;
 

@@ -44,6 +44,11 @@ public class ModelJobTests
         Assert.True(TestEnv.Obj("MainCamera2D").activeSelf && TestEnv.Obj("Canvas2D").activeSelf);
         Assert.False(TestEnv.Obj("Canvas3D").activeSelf);
         Assert.True(TestEnv.Saw("host: ShowCloseButton()") && TestEnv.Saw("host: ShowController()"));
+
+        // Chosen again while the next comment page is on its way: that page is not added to the new list.
+        TestEnv.Do("click 6001#plan_a_3d", "frames 30", "click " + Box + "/Text4", "drag " + Box + "/View4 0 -50",
+            "click modelshowback", "click 6001#plan_a_3d", "frames 30");
+        Assert.Equal(5, Items("View4"));
     }
 
     [Fact]
