@@ -228,7 +228,7 @@ public class InitModelShowInfoBox : MonoBehaviour {
 				if("1".Equals(data["type"].ValueAsString())){
 					InitView2InfoItems(data["spu"]["remarks"]);
 					// The video tab is enabled only when the first video has a vUrl.
-					if(data["spu"]["videos"] == null || data["spu"]["videos"][0]["vUrl"] == null){
+					if(data["spu"]["videos"] == null || data["spu"]["videos"].Count == 0 || data["spu"]["videos"][0]["vUrl"] == null){
 						Text3.GetComponent<Button>().interactable = false;
 					}else{
 						Text3.GetComponent<Button>().interactable = true;
