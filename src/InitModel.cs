@@ -92,7 +92,7 @@ public class InitModel : MonoBehaviour {
         WWW www = new WWW(ServerUrls.AR_PLAN_LIST.ToUrl(), bs, headers);
         yield return www;
 
-        if (www.isDone)
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             string jsondata = www.text;
             Debug.Log("---:" + jsondata + string.Empty);

@@ -218,7 +218,7 @@ public class InitModelShowInfoBox : MonoBehaviour {
 		Debug.Log(string.Empty + id);
 		yield return www;
 
-		if(www.isDone){
+		if(www.isDone && string.IsNullOrEmpty(www.error)){
 			Debug.Log(string.Empty + www.text);
 			JsonData result = JsonMapper.ToObject(www.text);
 			if(result["success"].ValueAsBoolean()){
@@ -271,7 +271,7 @@ public class InitModelShowInfoBox : MonoBehaviour {
 
 			Debug.Log("spuid " + spuid);
 			yield return www;
-			if(www.isDone){
+			if(www.isDone && string.IsNullOrEmpty(www.error)){
 				Debug.Log("GetComments " + www.text);
 				JsonData result = JsonMapper.ToObject(www.text);
 				if(result["success"].ValueAsBoolean()){
