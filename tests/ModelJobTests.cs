@@ -49,6 +49,11 @@ public class ModelJobTests
         TestEnv.Do("click 6001#plan_a_3d", "frames 30", "click " + Box + "/Text4", "drag " + Box + "/View4 0 -50",
             "click modelshowback", "click 6001#plan_a_3d", "frames 30");
         Assert.Equal(5, Items("View4"));
+
+        // A product with an empty video list: the video tab stays off and its comments still load.
+        TestEnv.Do("click modelshowback", "send ScriptManager ShowModelandInfo 6002#plan_a_3d", "frames 30");
+        Assert.False(TestEnv.Obj(Box + "/Text3").GetComponent<Button>().interactable);
+        Assert.True(TestEnv.Saw("spuid 2002"));
     }
 
     [Fact]
