@@ -58,6 +58,10 @@ public class Touch3DMode : MonoBehaviour {
       return;
     }
 
+    if (Input.touchCount < 2) {
+      return;
+    }
+
     Touch newTouch1 = Input.GetTouch(0);
     Touch newTouch2 = Input.GetTouch(1);
 

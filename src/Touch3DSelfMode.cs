@@ -34,6 +34,11 @@ public class Touch3DSelfMode : MonoBehaviour {
             }
 
 
+            if (Input.touchCount < 2)
+            {
+                return;
+            }
+
             Touch newTouch1 = Input.GetTouch(0);
             Touch newTouch2 = Input.GetTouch(1);
 

@@ -95,6 +95,10 @@ public class TouchModeLimit : MonoBehaviour {
       return;
     }
 
+    if (Input.touchCount < 2) {
+      return;
+    }
+
     Touch newTouch1 = Input.GetTouch(0);
     Touch newTouch2 = Input.GetTouch(1);
 

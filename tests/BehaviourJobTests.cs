@@ -41,8 +41,6 @@ public class BehaviourJobTests
         foreach (string s in new[] { "Touch3DSelfMode", "TouchMode", "TouchModeLimit" }) Near(P50, Scale(s + "Obj"), 0.001f);
         Near(1.5f, Scale("RoitonObj"), 0.001f);
         Near((float)Math.Pow(1.025, 5), Scale("MoveObj"), 0.001f);
-        // As in Unity, the release frame of one finger falls through to GetTouch(1); it is logged and play goes on.
-        Assert.Contains("ArgumentException: Index out of bounds.", TestEnv.Lines);
 
         TestEnv.Do("send Touch2DModeObj SetTouchEnable true", "send Touch3DModeObj SetTouchEnable true", "send Touch3DModeObj UpdateAxis",
             "swipe 0 -10", "pinch 50");
@@ -50,6 +48,8 @@ public class BehaviourJobTests
         Near(P50, Scale("Touch2DModeObj"), 0.001f);
         Near(340, Rot("Touch3DModeObj").x);
         Near(P50, Scale("Touch3DModeObj"), 0.001f);
+        // The release frame of one finger (one touch, mouse button 0 up) reads no second touch.
+        Assert.DoesNotContain("ArgumentException: Index out of bounds.", TestEnv.Lines);
         // TouchModeLimit goes on from its pose on a new press, within ±60° yaw and ±40° pitch.
         Assert.Equal(new Vector3(20, 340, 0), Rot("TouchModeLimitObj"), new V3Near());
         Near(358, Rot("Move2Obj").x);
