@@ -50,6 +50,11 @@ public class Move : MonoBehaviour {
       }
 
       if (Input.touchCount > 1) {
+        // The second finger has just landed: its positions start this pinch.
+        if (Input.GetTouch(1).phase == TouchPhase.Began) {
+          oldPosition1 = Input.GetTouch(0).position;
+          oldPosition2 = Input.GetTouch(1).position;
+        }
         if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved) {
           ScaleZoom();
         }
@@ -61,9 +66,11 @@ public class Move : MonoBehaviour {
         yRotate();
       }
       // The wheel adds to scale rather than multiplying it, so each step changes it by the same
-      // amount at any size.
+      // amount at any size; a step that would take it to zero or below is dropped.
       float a = Input.GetAxis("Mouse ScrollWheel") * 1.025f;
-      transform.localScale += new Vector3(a, a, a);
+      if (transform.localScale.x + a > 0) {
+        transform.localScale += new Vector3(a, a, a);
+      }
 
     }
   }
@@ -104,8 +111,7 @@ public class Move : MonoBehaviour {
     Vector2 tempPosition2 = Input.GetTouch(1).position;
 
     // Each moving pinch frame scales by 1.025 either way: 1 becomes 1.025 when spreading and about
-    // 0.976 when pinching. The old positions are zero until the first pinch, so that frame
-    // compares against the screen origin.
+    // 0.976 when pinching. The old positions are taken when the second finger lands.
     if (isEnlarge(oldPosition1, oldPosition2, tempPosition1, tempPosition2)) {
       float tempScale = transform.localScale.x;
       float scale = tempScale * 1.025f;

@@ -32,7 +32,6 @@ public class TouchModeLimit : MonoBehaviour {
   /// A roll below 180 sets baseZ to -1, which flips the sign of vertical drags.
   /// </summary>
   void SetXY() {
-    scaleOriginalX = transform.localScale.x;
     if (transform.localEulerAngles.z < 180) {
       rotationX = transform.localEulerAngles.y;
       baseZ = -1;
@@ -45,10 +44,11 @@ public class TouchModeLimit : MonoBehaviour {
   }
 
   /// <summary>
-  /// The bounds are set from the first press only; later presses re-read the angles through SetXY
-  /// but keep these bounds.
+  /// The bounds and the start scale are set from the first press only; later presses re-read the
+  /// angles through SetXY but keep these bounds.
   /// </summary>
   void UpdateLimit() {
+    scaleOriginalX = transform.localScale.x;
     SetXY();
     minAngleY = rotationY - 40;
     maxAngleY = rotationY + 40;
@@ -115,8 +115,8 @@ public class TouchModeLimit : MonoBehaviour {
 
     Vector3 localScale = transform.localScale;
     Vector3 scale = new Vector3(localScale.x * (1 + scaleFactor), localScale.y * (1 + scaleFactor), localScale.z * (1 + scaleFactor));
-    // scaleOriginalX is re-read by SetXY on every press, so the 0.5× to 2× window is measured from
-    // the scale at the latest press.
+    // scaleOriginalX is read with the bounds on the first press, so the 0.5× to 2× window bounds
+    // the total over successive pinches.
     float scaleMulti = scale.x / scaleOriginalX;
 
     if (scaleMulti > scaleMin && scaleMulti < scaleMax) {
