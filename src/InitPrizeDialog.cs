@@ -94,7 +94,8 @@ public class InitPrizeDialog : MonoBehaviour {
   }
 
   /// <summary>
-  /// Hides the operation and reset buttons so the request cannot be started again while it runs.
+  /// Hides the operation and reset buttons so the request cannot be started again while it runs; a
+  /// failed request shows them again.
   /// </summary>
   public void GetQuna() {
     StartCoroutine(GetQunaById());
@@ -127,7 +128,7 @@ public class InitPrizeDialog : MonoBehaviour {
     WWW www = WWWHelper.JSONSecureRefresh(ServerUrls.APPLY_LITE, userInfo, userId + AppSettings.DeviceId + articleId);
     yield return www;
 
-    if (www.isDone) {
+    if (www.isDone && string.IsNullOrEmpty(www.error)) {
       Debug.Log(www.text);
 
       JsonData jd = JsonMapper.ToObject(www.text);
@@ -182,6 +183,8 @@ public class InitPrizeDialog : MonoBehaviour {
 
     } else if (www.error != null) {
       Debug.Log("error : " + www.error);
+      OperationButton.SetActive(true);
+      Reset.SetActive(true);
     }
 
   }

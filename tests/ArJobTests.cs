@@ -150,6 +150,13 @@ public class ArJobTests
         Assert.Equal("恭 喜 你", TestEnv.TextOf(Prompt + "Text"));
         Assert.Equal("恭喜获得 <color=#FFCF3CFF>保温杯一个</color>", TestEnv.TextOf(Prompt + "Text Context"));
         Assert.False(On("1001") || On("Canvas/OperationButton") || On("Canvas/Reset"));
+
+        // A failed claim (no network) leaves the item shown with both buttons back, to retry or go back.
+        Scanning();
+        TestEnv.Do("found 1001", "frames 40");
+        TestEnv.StopServer();
+        TestEnv.Do("click Canvas/OperationButton", "frames 30");
+        Assert.True(On("1001") && On("Canvas/OperationButton") && On("Canvas/Reset") && On(Box + "Left"));
     }
 
     [Fact]
