@@ -195,8 +195,10 @@ public class InitInfoBox : MonoBehaviour
 		View1.transform.FindChild ("Viewport").FindChild ("Content").localPosition = new Vector3 ();
 		View2.transform.FindChild ("Viewport").FindChild ("Content").localPosition = new Vector3 ();
 		View4.transform.FindChild ("Viewport").FindChild ("Content").localPosition = new Vector3 ();
-		// Comment paging restarts from the first page for the new item.
+		// Comment paging restarts from the first page for the new item, and a reply still pending for
+		// the previous item is dropped.
 		start = 0;
+		spuid = null;
 
 		foreach (GameObject item in items) {
 			Destroy (item);
@@ -207,7 +209,7 @@ public class InitInfoBox : MonoBehaviour
 	{
 		WWW www = WWWHelper.Post (ServerUrls.TARGET_INFO.Append ("/" + id + "/" + InterfaceCommon.GetInstance ().GetUserId ()));
 		yield return www;
-		if (www.isDone) {
+		if (www.isDone && string.IsNullOrEmpty (www.error) && Now.name == id) {
 			JsonData result = JsonMapper.ToObject (www.text);
 			Debug.Log(www.text);
 			if (result ["success"].ValueAsBoolean ()) {
@@ -242,8 +244,9 @@ public class InitInfoBox : MonoBehaviour
 
 	/// <summary>
 	/// Pages through comments. canLoadComment is cleared before the request, so repeated end-drags
-	/// start no second request while one is pending. A null or empty s reuses the last spuid, which
-	/// only GetTargetInfo sets.
+	/// start no second request while one is pending; a failed request sets it again. A null or empty
+	/// s reuses the last spuid, which only GetTargetInfo sets and ResetViewAndData clears. A reply for
+	/// another spuid than the current one is dropped.
 	/// </summary>
 	IEnumerator GetComments(string s)
 	{
@@ -256,7 +259,7 @@ public class InitInfoBox : MonoBehaviour
 			}
 			WWW www = WWWHelper.Post (ServerUrls.SPU_COMMENT_LIST.Append ("/" + spuid + "/" + start + "/" + limit));
 			yield return www;
-			if (www.isDone) {
+			if (www.isDone && string.IsNullOrEmpty (www.error) && s == spuid) {
 				Debug.Log ("GetComments " + www.text);
 				JsonData result = JsonMapper.ToObject (www.text);
 				if (result ["success"].ValueAsBoolean ()) {
@@ -282,9 +285,12 @@ public class InitInfoBox : MonoBehaviour
 						start += limit;
 						canLoadComment = true;
 					}
+				} else {
+					canLoadComment = true;
 				}
-			} else if (www.error != null) {
+			} else if (www.error != null && s == spuid) {
 				Debug.Log ("error : " + www.error);
+				canLoadComment = true;
 			}
 		}
 	}
