@@ -4,6 +4,7 @@ public class OnclickScript : MonoBehaviour {
 	
 	private GameObject renderCamera;
 	private Camera camear;
+	private AndroidJavaObject jo = null;
 
 	// Use this for initialization
 	void Start () {
@@ -27,9 +28,12 @@ public class OnclickScript : MonoBehaviour {
                 Debug.Log("22222222222");
 
                 // Reaches the current Android activity, which must define a ShowDialog method
-                // taking one string argument.
-                AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                // taking one string argument. It is looked up once and kept for later clicks.
+                if (jo == null)
+                {
+                    AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                    jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                }
                 jo.Call("ShowDialog", "shushushus");
             }
 
