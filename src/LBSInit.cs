@@ -51,7 +51,7 @@ public class LBSInit : MonoBehaviour
     public GameObject CenterPiont;
     public GameObject NavigationLayout;
     //页面控件
-    private GameObject[] allObjects;
+    private GameObject[] allObjects = new GameObject[0];
     /// <summary>
     /// Holds the models hidden while one is selected; CloseModels shows them again, so it must be
     /// set before any close.
@@ -258,11 +258,15 @@ public class LBSInit : MonoBehaviour
     //销毁所有模型
     void DestoryAllObjects()
     {
-        // Throws if allObjects is still null, i.e. no list reply has arrived yet when a refresh is
-        // due. Radar points under plane are not destroyed here.
+        // allObjects starts empty, so a refresh due before any list reply destroys nothing and
+        // still refetches. The radar dots under plane go too; GetLbsList makes them again.
         for (int i = 0; i < allObjects.Length; i++)
         {
             Destroy(allObjects[i]);
+        }
+        foreach (Transform dot in plane.transform)
+        {
+            Destroy(dot.gameObject);
         }
     }
 
@@ -521,7 +525,7 @@ public class LBSInit : MonoBehaviour
         WWW www = WWWHelper.JSON(ServerUrls.LBS_LIST, json);
         yield return www;
 
-        if (www.isDone)
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             String Jsonstring = www.text;
             Debug.Log("LbsList ---------- "+ Jsonstring);
@@ -564,7 +568,7 @@ public class LBSInit : MonoBehaviour
                     // the camera.
                     plane2d.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
                     plane2d.transform.localScale = new Vector3(plane2d.transform.localScale.x * scale * 5, plane2d.transform.localScale.y * scale * 5, plane2d.transform.localScale.z * scale * 5);
-                    plane2d.GetComponent<Renderer>().material.mainTexture = FileUtils.LoadImageFromFile(AppSettings.AssetsPath, FileHelper.GetFileNameByID(js["msg"][i]["mould"]["pic"].ToString()), 20, 20);
+                    plane2d.GetComponent<Renderer>().material.mainTexture = FileUtils.LoadImageFromFile(AppSettings.AssetsPath, FileHelper.GetFileNameByID(js["msg"][i]["schedule"]["mould"]["pic"].ToString()), 20, 20);
                     plane2d.GetComponent<Renderer>().material.shader = Shader.Find("Sprites/Default");
                     plane2d.name = type + "#" + js["msg"][i]["schedule"]["mould"]["pic"].ToString() + "#" + js["msg"][i]["id"].ToString() + "#" + L + "#2d#" + js["msg"][i]["schedule"]["id"] + "#" + scale + "#" + x + "," + y; //设定物体名称
                     allObjects[i] = plane2d;
@@ -600,7 +604,7 @@ public class LBSInit : MonoBehaviour
         }
         else
         {
-            if (string.IsNullOrEmpty(www.error))
+            if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError("Error : GetLbsList " + www.error);
             }
@@ -615,7 +619,7 @@ public class LBSInit : MonoBehaviour
         WWW www = WWWHelper.Post(ServerUrls.LBS_DYNSMIC_UI);
         yield return www;
 
-        if (www.isDone)
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             String Jsonstring = www.text;
             Debug.Log("--------------:" + Jsonstring);
@@ -708,7 +712,7 @@ public class LBSInit : MonoBehaviour
         WWW www = WWWHelper.JSONSecureRefresh(ServerUrls.APPLY_LITE, json, uid + AppSettings.DeviceId + id);
 
         yield return www;
-        if (www.isDone)
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             Debug.Log("GetQunaById ----------- " + www.text);
             JsonData jd = JsonMapper.ToObject(www.text);
@@ -772,11 +776,12 @@ public class LBSInit : MonoBehaviour
             canCheckButton = true;
             isBoxOpen = true;
         }else{
-            // No flag or view is reset on this path, so the claim stays blocked and items stay
-            // hidden.
-            if (string.IsNullOrEmpty(www.error)){
+            // A failed request gives the claim and close buttons back, so the user can try again.
+            if (!string.IsNullOrEmpty(www.error)){
                 Debug.Log("error : GetQuna "+ www.error);
                 isBoxOpen = true;
+                freetrial.SetActive(true);
+                CloseButton.SetActive(true);
             }
         }
     }

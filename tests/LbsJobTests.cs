@@ -77,6 +77,7 @@ public class LbsJobTests : IDisposable
         TestEnv.Do("location 121.471626 31.196298", "frames 61"); // 95 m
         Assert.Equal(2, Lists());
         Assert.Equal(4, TestEnv.Obj("Items").transform.childCount);
+        Assert.Equal(4, dots.childCount);
         Assert.InRange(float.Parse(Item("4001").name.Split('#')[3], Inv), 75, 81);
         Assert.InRange(Item("4001").transform.position.x, -160, -155);
         TestEnv.Do("frames 905");
@@ -129,6 +130,16 @@ public class LbsJobTests : IDisposable
         Assert.True(On(Box + "TabC") && !On(Box + "TabA"));
         Assert.Equal(new[] { "名称：徐家汇公园", "开放时间：全天" }, new[] { Row("View1", 0), Row("View1", 1) });
         Assert.True(On("Canvas/OperationButton"));
+    }
+
+    [Fact]
+    public void Job9_RefreshRefetchesAfterAFailedFirstList()
+    {
+        TestEnv.Start();
+        TestEnv.Do("frames 30");
+        TestEnv.StopServer();
+        TestEnv.Do("send ScriptManager JumpScene LBSScene", "frames 935");
+        Assert.Equal(2, TestEnv.Lines.Count(l => l.StartsWith("Error : GetLbsList")));
     }
 
     [Fact]
