@@ -253,6 +253,7 @@ public class InitLbsInfoBox : MonoBehaviour
 		foreach (GameObject g in items) {
 			Destroy(g);
 		}
+		items.Clear ();
 		// A name with fewer than six '#' parts makes later reads of infos[4] or infos[5] throw.
 		infos = Now.name.Split('#');
 		SetGameObjectTransform ();
@@ -292,9 +293,8 @@ public class InitLbsInfoBox : MonoBehaviour
 		WWW www = WWWHelper.Post (ServerUrls.LBS_INFO.Append("/"+infos[5]+"/"+InterfaceCommon.GetInstance().GetUserId()));
 		if (www != null) {
 			yield return www;
-			// isDone is true after the yield even when the request failed. In that case the text
-			// is not valid JSON for the parser.
-			if (www.isDone) {
+			// isDone is true after the yield even when the request failed, so the error decides.
+			if (www.isDone && string.IsNullOrEmpty (www.error)) {
 				Debug.Log ("GetTargetInfo ----- " + www.text);
 				JsonData rootData = JsonMapper.ToObject (www.text);
 				if (rootData ["success"].ValueAsBoolean ()) {
@@ -311,7 +311,7 @@ public class InitLbsInfoBox : MonoBehaviour
 		WWW www = WWWHelper.Post (ServerUrls.LBS_ELEMENT_COUNT.Append("/"+infos[2]+"/"+InterfaceCommon.GetInstance().GetUserId()));
 		if (www != null) {
 			yield return www;
-			if (www.isDone) {
+			if (www.isDone && string.IsNullOrEmpty (www.error)) {
 				Debug.Log ("GetTargetCount ----- " + www.text);
 				JsonData rootData = JsonMapper.ToObject (www.text);
 				if (rootData ["success"].ValueAsBoolean ()) {		
@@ -345,6 +345,8 @@ public class InitLbsInfoBox : MonoBehaviour
 		case "2":
 			InitFetInfoItems (msg ["fet"]);
 			StartCoroutine (GetFetSKUs (msg ["fet"] ["id"].ValueAsString ()));
+			// Re-arms paging for a newly shown machine too, as for a product above.
+			canLoadComment = true;
 			StartCoroutine (GetFetComments (msg ["fet"] ["id"].ValueAsString ()));
 			break;
 		case "3":
@@ -370,7 +372,7 @@ public class InitLbsInfoBox : MonoBehaviour
 			}
 			WWW www = WWWHelper.Post (ServerUrls.SPU_COMMENT_LIST.Append ("/" + spuid + "/" + start + "/" + limit));
 			yield return www;
-			if (www.isDone) {
+			if (www.isDone && string.IsNullOrEmpty (www.error)) {
 				Debug.Log ("GetComments " + www.text);
 				JsonData rootData = JsonMapper.ToObject (www.text);
 				if (rootData ["success"].ValueAsBoolean ()) {
@@ -400,6 +402,8 @@ public class InitLbsInfoBox : MonoBehaviour
 				}
 			} else if (www.error != null) {
 				Debug.Log ("error : " + www.error);
+				// A failed page re-arms the gate, so the next end of drag asks again.
+				canLoadComment = true;
 			}
 		}
 	}
@@ -407,7 +411,7 @@ public class InitLbsInfoBox : MonoBehaviour
 	IEnumerator GetFetSKUs(String fetId){
 		WWW www = WWWHelper.Post (ServerUrls.FET_SKU_LIST.Append("/"+fetId));
 		yield return www;
-		if (www.isDone) {
+		if (www.isDone && string.IsNullOrEmpty (www.error)) {
 			Debug.Log ("GetFetSKUs " + www.text);
 			JsonData rootData = JsonMapper.ToObject (www.text);
 			if (rootData ["success"].ValueAsBoolean ()) {
@@ -437,7 +441,7 @@ public class InitLbsInfoBox : MonoBehaviour
 			}
 			WWW www = WWWHelper.Post (ServerUrls.FET_COMMENT_LIST.Append ("/" + fetid + "/" + start + "/" + limit));
 			yield return www;
-			if (www.isDone) {
+			if (www.isDone && string.IsNullOrEmpty (www.error)) {
 				Debug.Log ("GetFetComments " + www.text);
 				JsonData rootData = JsonMapper.ToObject (www.text);
 				if (rootData ["success"].ValueAsBoolean ()) {
@@ -465,6 +469,8 @@ public class InitLbsInfoBox : MonoBehaviour
 				}
 			} else if (www.error != null) {
 				Debug.Log ("error : " + www.error);
+				// A failed page re-arms the gate, so the next end of drag asks again.
+				canLoadComment = true;
 			}
 		}
 	}

@@ -130,6 +130,25 @@ public class LbsJobTests : IDisposable
         Assert.True(On(Box + "TabC") && !On(Box + "TabA"));
         Assert.Equal(new[] { "名称：徐家汇公园", "开放时间：全天" }, new[] { Row("View1", 0), Row("View1", 1) });
         Assert.True(On("Canvas/OperationButton"));
+        TestEnv.Do("click Canvas/CloseButton", "frames 35");
+
+        Open("4002"); // a machine after the product's short last comment page
+        Assert.Equal(2, Rows("View4"));
+        Assert.True(TestEnv.Obj(Box + "TabB/TextB3").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
+    public void Job10_11_LostNetworkLeavesPagingAndClaimingToRetry()
+    {
+        TestEnv.StartIn("LBSScene");
+        Open("4001");
+        TestEnv.StopServer();
+        TestEnv.Do("click " + Box + "TabA/TextA4", "scroll " + Box + "View4 0", "drag " + Box + "View4 0 0", "frames 2", "drag " + Box + "View4 0 0", "frames 2");
+        Assert.Equal(2, TestEnv.Lines.Count(l => l.StartsWith("error : ")));
+        Claim();
+        Assert.True(On("Canvas/OperationButton") && On("Canvas/CloseButton"));
+        Claim();
+        Assert.Equal(2, TestEnv.Count("host: Record(13606, , 4001, , )"));
     }
 
     [Fact]
