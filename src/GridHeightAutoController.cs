@@ -107,8 +107,11 @@ public class GridHeightAutoController :MonoBehaviour {
 
     //设置Grid的高度
     private void SetGridHeight(int lineNum){
-        //Grid中子物体的个数
-        float itemNum = transform.childCount;
+        //Grid中显示的子物体的个数（多出的已隐藏，不算）
+        float itemNum = 0;
+        foreach (Transform child in transform) {
+            if (child.gameObject.activeSelf) itemNum++;
+        }
         //所有cell的高度
         float height = 0;
         if (itemNum > 0)
@@ -133,16 +136,16 @@ public class GridHeightAutoController :MonoBehaviour {
 			}
 			GameObject parentItem = item;
 
-			// Only the new indexes are instantiated and filled; children that already exist keep
-			// their earlier text and pictures.
-			if (itemJsonNum > itemGameNum) {
-				//先显示
+			// Every index of the list is filled: children that already exist are reused and
+			// refilled, the rest are instantiated, and children past the list are hidden.
+			if (itemJsonNum > 0) {
+				//先显示，多出的隐藏
 				foreach (var result in itemList) {
-					result.SetActive (true);
+					result.SetActive (itemList.IndexOf (result) < itemJsonNum);
 				}
-				//从当前数量到目标数量
-				for (int i = itemGameNum; i < itemJsonNum; i++) {
-					GameObject tempObj = (GameObject)GameObject.Instantiate (parentItem);
+				//从0到目标数量
+				for (int i = 0; i < itemJsonNum; i++) {
+					GameObject tempObj = i < itemGameNum ? itemList [i] : (GameObject)GameObject.Instantiate (parentItem);
 
 					//设置父物体
 					tempObj.transform.parent = grid.transform;
