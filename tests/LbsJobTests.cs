@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -77,6 +78,7 @@ public class LbsJobTests : IDisposable
         TestEnv.Do("location 121.471626 31.196298", "frames 61"); // 95 m
         Assert.Equal(2, Lists());
         Assert.Equal(4, TestEnv.Obj("Items").transform.childCount);
+        Assert.Equal(4, dots.childCount);
         Assert.InRange(float.Parse(Item("4001").name.Split('#')[3], Inv), 75, 81);
         Assert.InRange(Item("4001").transform.position.x, -160, -155);
         TestEnv.Do("frames 905");
@@ -129,6 +131,35 @@ public class LbsJobTests : IDisposable
         Assert.True(On(Box + "TabC") && !On(Box + "TabA"));
         Assert.Equal(new[] { "名称：徐家汇公园", "开放时间：全天" }, new[] { Row("View1", 0), Row("View1", 1) });
         Assert.True(On("Canvas/OperationButton"));
+        TestEnv.Do("click Canvas/CloseButton", "frames 35");
+
+        Open("4002"); // a machine after the product's short last comment page
+        Assert.Equal(2, Rows("View4"));
+        Assert.True(TestEnv.Obj(Box + "TabB/TextB3").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
+    public void Job10_11_LostNetworkLeavesPagingAndClaimingToRetry()
+    {
+        TestEnv.StartIn("LBSScene");
+        Open("4001");
+        TestEnv.StopServer();
+        TestEnv.Do("click " + Box + "TabA/TextA4", "scroll " + Box + "View4 0", "drag " + Box + "View4 0 0", "frames 2", "drag " + Box + "View4 0 0", "frames 2");
+        Assert.Equal(2, TestEnv.Lines.Count(l => l.StartsWith("error : ")));
+        Claim();
+        Assert.True(On("Canvas/OperationButton") && On("Canvas/CloseButton"));
+        Claim();
+        Assert.Equal(2, TestEnv.Count("host: Record(13606, , 4001, , )"));
+    }
+
+    [Fact]
+    public void Job9_RefreshRefetchesAfterAFailedFirstList()
+    {
+        TestEnv.Start();
+        TestEnv.Do("frames 30");
+        TestEnv.StopServer();
+        TestEnv.Do("send ScriptManager JumpScene LBSScene", "frames 935");
+        Assert.Equal(2, TestEnv.Lines.Count(l => l.StartsWith("Error : GetLbsList")));
     }
 
     [Fact]
@@ -218,6 +249,17 @@ public class LbsJobTests : IDisposable
         Assert.NotNull(Sprite("FetPanel/Grid/s1/SkuIcon"));
         float cell = grid.GetComponent<GridLayoutGroup>().cellSize.y;
         Assert.Equal(2 * cell, grid.GetComponent<RectTransform>().rect.height, 2);
+
+        // the venue again after its water sold out, from a server on that data: the cell is refilled
+        string dir = TestEnv.NewDir();
+        File.WriteAllText(Path.Combine(dir, "app.json"), File.ReadAllText(Path.Combine(TestEnv.DataDir, "app.json")).Replace("\"count\": 20", "\"count\": 0"));
+        var other = new AppServer(dir);
+        other.Start();
+        Environment.SetEnvironmentVariable("APP_SERVER_URL", other.Url);
+        ServerUrls.UpdateBaseUrl();
+        TestEnv.Do("send ScriptManager OnClickFetEvent 6#3001", "frames 3");
+        other.Stop();
+        Assert.True(grid.Find("s1/NotRes").gameObject.activeSelf && !grid.Find("s1/Count").gameObject.activeSelf);
 
         int n = TestEnv.Lines.Count;
         TestEnv.Do("send ScriptManager OnClickFetEvent 5#3002", "frames 3");
