@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -250,16 +249,12 @@ public class LbsJobTests : IDisposable
         float cell = grid.GetComponent<GridLayoutGroup>().cellSize.y;
         Assert.Equal(2 * cell, grid.GetComponent<RectTransform>().rect.height, 2);
 
-        // the venue again after its water sold out, from a server on that data: the cell is refilled
-        string dir = TestEnv.NewDir();
-        File.WriteAllText(Path.Combine(dir, "app.json"), File.ReadAllText(Path.Combine(TestEnv.DataDir, "app.json")).Replace("\"count\": 20", "\"count\": 0"));
-        var other = new AppServer(dir);
-        other.Start();
-        Environment.SetEnvironmentVariable("APP_SERVER_URL", other.Url);
-        ServerUrls.UpdateBaseUrl();
-        TestEnv.Do("send ScriptManager OnClickFetEvent 6#3001", "frames 3");
-        other.Stop();
-        Assert.True(grid.Find("s1/NotRes").gameObject.activeSelf && !grid.Find("s1/Count").gameObject.activeSelf);
+        // A second venue with fewer products: the cells are refilled with its products, the rest hidden.
+        TestEnv.Do("send ScriptManager OnClickFetEvent 6#3002", "frames 3");
+        Assert.Equal("s5 s6", grid.GetChild(0).name + " " + grid.GetChild(1).name);
+        Assert.Equal("牛奶", grid.Find("s5/ResName").GetComponent<Text>().text);
+        Assert.True(grid.Find("s5/NotRes").gameObject.activeSelf && !grid.Find("s5/Count").gameObject.activeSelf);
+        Assert.False(grid.GetChild(2).gameObject.activeSelf || grid.GetChild(3).gameObject.activeSelf);
 
         int n = TestEnv.Lines.Count;
         TestEnv.Do("send ScriptManager OnClickFetEvent 5#3002", "frames 3");
