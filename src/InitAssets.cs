@@ -63,7 +63,7 @@ public class InitAssets : MonoBehaviour
     {
         WWW www = WWWHelper.Get(ServerUrls.FILE_LIST);
         yield return www;
-        if (www.isDone)
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             print(www.text);
 
@@ -72,6 +72,11 @@ public class InitAssets : MonoBehaviour
             List<Asset> assetList = JsonMapper.ToObject<List<Asset>>(www.text);
             assetsCount = assetList.Count;
             downloadedCount = 0;
+            // An empty list has nothing to download, so it is counted as done at once.
+            if (assetsCount == 0)
+            {
+                AddOneCompleted();
+            }
             foreach (Asset asset in assetList)
             {
                 StartCoroutine(DonwloadAsset(asset));
@@ -79,7 +84,7 @@ public class InitAssets : MonoBehaviour
         }
         else
         {
-            if (string.IsNullOrEmpty(www.error))
+            if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError("Error : " + www.error);
             }
@@ -130,7 +135,7 @@ public class InitAssets : MonoBehaviour
             }
             WWW www = WWWHelper.Get(asset.url);
             yield return www;
-            if (www.isDone)
+            if (www.isDone && string.IsNullOrEmpty(www.error))
             {
                 byte[] b = www.bytes;
                 FileUtils.CreateFile(AppSettings.AssetsPath, localFileName, b);
@@ -142,7 +147,7 @@ public class InitAssets : MonoBehaviour
             }
             else
             {
-                if (string.IsNullOrEmpty(www.error))
+                if (!string.IsNullOrEmpty(www.error))
                 {
                     downloadedError = true;
                     Debug.LogError("Error : Download " + asset.url + " " + www.error);
@@ -169,7 +174,7 @@ public class InitAssets : MonoBehaviour
     {
         downloadedCount++;
         // Integer division happens before rounding, so 2 of 3 gives 200 / 3 = 66 and shows "66%".
-        text.text = Mathf.Round(downloadedCount * 100 / assetsCount) + "%";
+        text.text = Mathf.Round(downloadedCount * 100 / Math.Max(assetsCount, 1)) + "%";
         // The host is notified only once every asset is counted and none has failed.
         if (!downloadedError && downloadedCount >= assetsCount)
         {

@@ -24,7 +24,7 @@ public class TimeSync
     {
         WWW www = WWWHelper.Get(ServerUrls.SERVER_TIME);
         yield return www;
-        if (www.isDone)
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             JsonData json = JsonMapper.ToObject(www.text);
             if (json["success"].ValueAsBoolean())

@@ -39,5 +39,43 @@ public class StartupSyncTests
         Assert.Equal(1, TestEnv.Count("host: InitDone()"));
         Assert.Equal("kept", File.ReadAllText(Asset(persistent, "dict.json")));
         Assert.NotEqual("old", File.ReadAllText(Asset(persistent, "lbs_pic.png")));
+
+        // An empty list is done at once.
+        foreach (string f in Directory.GetFiles(Path.Combine(TestEnv.DataDir, "files"))) File.Delete(f);
+        TestEnv.Start("Init", persistent, true);
+        TestEnv.Do("frames 30");
+        Assert.Equal(1, TestEnv.Count("host: InitDone()"));
+        Assert.Equal("100%", TestEnv.TextOf("Canvas/Progress"));
+    }
+
+    [Fact]
+    public void FailedRequestsAreReportedAndAFailedAssetIsFetchedNextRun()
+    {
+        string persistent = TestEnv.NewDir();
+        // The time request fails, then on a new start the list request fails.
+        TestEnv.Start("Init", persistent);
+        TestEnv.StopServer();
+        TestEnv.Do("frames 2");
+        Assert.DoesNotContain(TestEnv.Lines, l => l.Contains("Exception"));
+        TestEnv.Start("Init", persistent);
+        TestEnv.Do("frames 1");
+        TestEnv.StopServer();
+        TestEnv.Do("frames 2");
+        Assert.DoesNotContain(TestEnv.Lines, l => l.Contains("Exception"));
+        Assert.Contains(TestEnv.Lines, l => l.StartsWith("Error : Connection refused"));
+
+        // The downloads fail: nothing is recorded and the sync is not reported done.
+        TestEnv.Start("Init", persistent);
+        TestEnv.Do("frames 2");
+        TestEnv.StopServer();
+        TestEnv.Do("frames 3");
+        Assert.Contains(TestEnv.Lines, l => l.StartsWith("Error : Download "));
+        Assert.False(TestEnv.Saw("host: InitDone()"));
+        Assert.Equal("", PlayerPrefs.GetString("dict"));
+
+        TestEnv.Start("Init", persistent);
+        TestEnv.Do("frames 30");
+        Assert.Equal(1, TestEnv.Count("host: InitDone()"));
+        Assert.Equal(File.ReadAllText(Path.Combine(TestEnv.DataDir, "files", "dict.json")), File.ReadAllText(Asset(persistent, "dict.json")));
     }
 }
