@@ -34,8 +34,7 @@ public class InitDynamic : MonoBehaviour
         Debug.Log("------>" + ServerUrls.LBS_DYNSMIC_UI.ToUrl());
         WWW www = WWWHelper.Post(ServerUrls.LBS_DYNSMIC_UI);
         yield return www;
-        // Only isDone is checked, so the body is parsed even when the request failed.
-        if (www.isDone)
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             string Jsonstring = www.text;
             Debug.Log("--------------:" + Jsonstring);
