@@ -177,6 +177,15 @@ public class BehaviourJobTests
         Assert.True(web._webRequestFinish);
         Assert.Contains("\"success\":true", web.m_info);
 
+        // A failed GET or POST leaves its error in m_info and is not flagged finished.
+        TestEnv.Do("send Web WebGetData " + url + "x", "frames 2");
+        Assert.False(web._webRequestFinish);
+        Assert.Equal("404 Not Found", web.m_info);
+        web.webPostData(url + "x", "a=1");
+        TestEnv.Do("frames 2");
+        Assert.False(web._webRequestFinish);
+        Assert.Equal("404 Not Found", web.m_info);
+
         List<FetSku> skus = web.getJsonToList("#[{\"skuIcon\":\"a.png\",\"skuCount\":\"20\"},{\"skuIcon\":5,\"skuCount\":null}]");
         Assert.Equal(2, skus.Count);
         Assert.Equal("a.png", skus[0].skuIcon);

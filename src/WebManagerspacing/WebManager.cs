@@ -83,6 +83,7 @@ namespace WebManagerspacing
                 Debug.Log("获取服务器的错误信息");
                 m_info= www.error;
                 yield return null;
+                yield break;
             }
             m_info = www.text;
             Debug.Log("获取服务器的响应文本");
@@ -105,6 +106,7 @@ namespace WebManagerspacing
                 Debug.Log("获取服务器的错误信息");
                 m_info= www.error;
                 yield return null;
+                yield break;
             }
             m_info=www.text;
             this._webRequestFinish = true;
