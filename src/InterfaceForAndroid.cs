@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Calls Java methods by name on the current Unity activity. Each string must match a method the
@@ -48,7 +49,7 @@ public class InterfaceForAndroid : InterfaceBase
         // The host must return "longitude,latitude", such as "121.4,31.2". Without a comma,
         // reading the second index throws.
         string[] l = locationStr.Split(',');
-        return new Location(double.Parse(l[0]), double.Parse(l[1]));
+        return new Location(double.Parse(l[0], CultureInfo.InvariantCulture), double.Parse(l[1], CultureInfo.InvariantCulture));
     }
 
     public string GetCityId()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using LitJson;
 
@@ -140,7 +141,7 @@ public class InterfaceForIOS : InterfaceBase
         string locationStr = InterfaceForIOS._GetLocation();
 
         string[] l = locationStr.Split(',');
-        return new Location(double.Parse(l[0]), double.Parse(l[1]));
+        return new Location(double.Parse(l[0], CultureInfo.InvariantCulture), double.Parse(l[1], CultureInfo.InvariantCulture));
     }
 
     public string GetCityId()

@@ -67,5 +67,20 @@ public class ModelJobTests
             if (s[1] != "Init") inited++;
             Assert.Equal(inited, TestEnv.Count("host: SceneInited()"));
         }
+
+        // The host's "longitude,latitude" reads the same under a comma-decimal locale.
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        try
+        {
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            TestEnv.Do("location 121.5 31.25");
+            Location loc = InterfaceCommon.GetInstance().GetLocation();
+            Assert.Equal(121.5, loc.longitude);
+            Assert.Equal(31.25, loc.latitude);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
     }
 }
