@@ -80,6 +80,7 @@ public class ModelJobTests
 
         // The host's "longitude,latitude" reads the same under a comma-decimal locale.
         var culture = System.Globalization.CultureInfo.CurrentCulture;
+        string home = AndroidHost.Location; // the native app's location outlives a run: put it back
         try
         {
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
@@ -91,6 +92,7 @@ public class ModelJobTests
         finally
         {
             System.Globalization.CultureInfo.CurrentCulture = culture;
+            AndroidHost.Location = home;
         }
     }
 }
