@@ -249,7 +249,10 @@ public class InitLbsInfoBox : MonoBehaviour
 		View2.transform.FindChild ("Viewport").FindChild ("Content").localPosition = new Vector3 ();
 		View4.transform.FindChild ("Viewport").FindChild ("Content").localPosition = new Vector3 ();
 		View5.transform.FindChild ("Viewport").FindChild ("Content").localPosition = new Vector3 ();
+		// A reply still pending for the previous object is dropped when it arrives.
 		start = 0;
+		spuid = null;
+		fetid = null;
 		foreach (GameObject g in items) {
 			Destroy(g);
 		}
@@ -372,7 +375,7 @@ public class InitLbsInfoBox : MonoBehaviour
 			}
 			WWW www = WWWHelper.Post (ServerUrls.SPU_COMMENT_LIST.Append ("/" + spuid + "/" + start + "/" + limit));
 			yield return www;
-			if (www.isDone && string.IsNullOrEmpty (www.error)) {
+			if (www.isDone && string.IsNullOrEmpty (www.error) && s == spuid) {
 				Debug.Log ("GetComments " + www.text);
 				JsonData rootData = JsonMapper.ToObject (www.text);
 				if (rootData ["success"].ValueAsBoolean ()) {
@@ -400,7 +403,7 @@ public class InitLbsInfoBox : MonoBehaviour
 						canLoadComment = true;
 					}
 				}
-			} else if (www.error != null) {
+			} else if (www.error != null && s == spuid) {
 				Debug.Log ("error : " + www.error);
 				// A failed page re-arms the gate, so the next end of drag asks again.
 				canLoadComment = true;
@@ -441,7 +444,7 @@ public class InitLbsInfoBox : MonoBehaviour
 			}
 			WWW www = WWWHelper.Post (ServerUrls.FET_COMMENT_LIST.Append ("/" + fetid + "/" + start + "/" + limit));
 			yield return www;
-			if (www.isDone && string.IsNullOrEmpty (www.error)) {
+			if (www.isDone && string.IsNullOrEmpty (www.error) && s == fetid) {
 				Debug.Log ("GetFetComments " + www.text);
 				JsonData rootData = JsonMapper.ToObject (www.text);
 				if (rootData ["success"].ValueAsBoolean ()) {
@@ -467,7 +470,7 @@ public class InitLbsInfoBox : MonoBehaviour
 						canLoadComment = true;
 					}
 				}
-			} else if (www.error != null) {
+			} else if (www.error != null && s == fetid) {
 				Debug.Log ("error : " + www.error);
 				// A failed page re-arms the gate, so the next end of drag asks again.
 				canLoadComment = true;
