@@ -56,7 +56,7 @@ public class InitModelShowInfoBox : MonoBehaviour {
 	/// Cleared while a request is in flight, so repeated end-drag events cannot send the same page
 	/// twice.
 	/// </summary>
-	bool canLoadComment = true;//标志位：是否可以继续请求评论数据 = 没有网络 或者 数据已经加载完毕
+	bool canLoadComment = true;//标志位：是否可以继续请求评论数据 = 请求中 或者 数据已经加载完毕
 
 	// Use this for initialization
 	void Start () 
@@ -255,8 +255,8 @@ public class InitModelShowInfoBox : MonoBehaviour {
 	/// 获取评论
 	/// </summary>
 	private IEnumerator GetComments(String s){
-		// The flag is set true again only after a full page arrives, so a short page ends paging
-		// until GetTargetInfo re-arms it.
+		// The flag is set true again after a full page or a failed request, so a short page ends
+		// paging until GetTargetInfo re-arms it.
 		if(canLoadComment){
 			canLoadComment = false;
 			// A null or empty id reuses the saved spuid, which is how the pull-to-refresh overload
@@ -306,6 +306,7 @@ public class InitModelShowInfoBox : MonoBehaviour {
 				}
 			}else if (www.error != null) {		
 				Debug.Log("error : " + www.error);
+				canLoadComment = true; // 请求失败，下次拖到底部时重试
 			}
 		}
 	}
