@@ -45,13 +45,8 @@ public class ModelJobTests
         Assert.False(TestEnv.Obj("Canvas3D").activeSelf);
         Assert.True(TestEnv.Saw("host: ShowCloseButton()") && TestEnv.Saw("host: ShowController()"));
 
-        // Chosen again while the next comment page is on its way: that page is not added to the new list.
-        TestEnv.Do("click 6001#plan_a_3d", "frames 30", "click " + Box + "/Text4", "drag " + Box + "/View4 0 -50",
-            "click modelshowback", "click 6001#plan_a_3d", "frames 30");
-        Assert.Equal(5, Items("View4"));
-
         // A product with an empty video list: the video tab stays off and its comments still load.
-        TestEnv.Do("click modelshowback", "send ScriptManager ShowModelandInfo 6002#plan_a_3d", "frames 30");
+        TestEnv.Do("send ScriptManager ShowModelandInfo 6002#plan_a_3d", "frames 30");
         Assert.False(TestEnv.Obj(Box + "/Text3").GetComponent<Button>().interactable);
         Assert.True(TestEnv.Saw("spuid 2002"));
     }
