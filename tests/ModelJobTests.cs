@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -74,11 +75,11 @@ public class ModelJobTests
         }
 
         // The host's "longitude,latitude" reads the same under a comma-decimal locale.
-        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        var culture = CultureInfo.CurrentCulture;
         string home = AndroidHost.Location; // the native app's location outlives a run: put it back
         try
         {
-            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             TestEnv.Do("location 121.5 31.25");
             Location loc = InterfaceCommon.GetInstance().GetLocation();
             Assert.Equal(121.5, loc.longitude);
@@ -86,7 +87,7 @@ public class ModelJobTests
         }
         finally
         {
-            System.Globalization.CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentCulture = culture;
             AndroidHost.Location = home;
         }
     }

@@ -52,16 +52,15 @@ public class StartupSyncTests
     public void FailedRequestsAreReportedAndAFailedAssetIsFetchedNextRun()
     {
         string persistent = TestEnv.NewDir();
-        // The time request fails, then on a new start the list request fails.
-        TestEnv.Start("Init", persistent);
-        TestEnv.StopServer();
-        TestEnv.Do("frames 2");
-        Assert.DoesNotContain(TestEnv.Lines, l => l.Contains("Exception"));
-        TestEnv.Start("Init", persistent);
-        TestEnv.Do("frames 1");
-        TestEnv.StopServer();
-        TestEnv.Do("frames 2");
-        Assert.DoesNotContain(TestEnv.Lines, l => l.Contains("Exception"));
+        // The time request fails (server stopped at once), then on a new start the list request fails (after a frame).
+        foreach (int before in new[] { 0, 1 })
+        {
+            TestEnv.Start("Init", persistent);
+            TestEnv.Do("frames " + before);
+            TestEnv.StopServer();
+            TestEnv.Do("frames 2");
+            Assert.DoesNotContain(TestEnv.Lines, l => l.Contains("Exception"));
+        }
         Assert.Contains(TestEnv.Lines, l => l.StartsWith("Error : Connection refused"));
 
         // The downloads fail: nothing is recorded and the sync is not reported done.
