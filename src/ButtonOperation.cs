@@ -22,7 +22,6 @@ public class ButtonOperation : MonoBehaviour
     private GameObject particle_1;
     private GameObject particle_2;
     private ImageTrackerBehaviour tracker;
-    private static Dictionary<string, int> bc;
     /// <summary>
     /// Gate against repeated prize requests; it is cleared while a request is running and set again
     /// when the request ends.

@@ -69,7 +69,7 @@ public class CheckARFoundObject : MonoBehaviour
             // The target's world position is projected through the render camera into pixels, to
             // compare it with the screen centre.
             Vector3 vFound = camera.WorldToScreenPoint(PublicData.found.transform.position);
-            Vector3 vCenter = new Vector3((float)(Screen.width / 2), (float)(Screen.height / 2), 0);
+            Vector3 vCenter = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 
             // Half-width of the square is diameter/5, e.g. 729*Scale 1 gives a box of ±145.8 px
             // around the centre.

@@ -32,11 +32,11 @@ public class FetInfoScript : MonoBehaviour
     {
         // Subscribing in OnEnable and removing in OnDisable keeps a hidden panel from starting
         // requests.
-        LBSInit.FetEvent += new LBSInit.FetDelegate(FetInfo);
+        LBSInit.FetEvent += FetInfo;
     }
     void OnDisable()
     {
-        LBSInit.FetEvent -= new LBSInit.FetDelegate(FetInfo);
+        LBSInit.FetEvent -= FetInfo;
     }
 
     void FetInfo(string mid)

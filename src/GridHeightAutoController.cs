@@ -62,11 +62,11 @@ public class GridHeightAutoController :MonoBehaviour {
 
     void OnEnable()
     {
-        LBSInit.FetEvent += new LBSInit.FetDelegate(FetList);
+        LBSInit.FetEvent += FetList;
     }
     void OnDisable()
     {
-        LBSInit.FetEvent -= new LBSInit.FetDelegate(FetList);
+        LBSInit.FetEvent -= FetList;
     }
 
     /// <summary>
@@ -154,7 +154,7 @@ public class GridHeightAutoController :MonoBehaviour {
 
 					int itemCount = 0;
 					int.TryParse(json ["msg"] [i] ["count"].ToString(), out itemCount);
-					string picUrl = (string)json ["msg"] [i] ["pic"].ToString();
+					string picUrl = json ["msg"] [i] ["pic"].ToString();
 					Debug.Log("picUrl:"+picUrl);
 
 					// The product sid becomes the object name so its parts can be found by path

@@ -137,8 +137,7 @@ public class InitAssets : MonoBehaviour
             yield return www;
             if (www.isDone && string.IsNullOrEmpty(www.error))
             {
-                byte[] b = www.bytes;
-                FileUtils.CreateFile(AppSettings.AssetsPath, localFileName, b);
+                FileUtils.CreateFile(AppSettings.AssetsPath, localFileName, www.bytes);
                 // Recorded only after the file is written. If the write throws, the old entry
                 // remains.
                 PlayerPrefs.SetString(asset.identifier, onlineSha256WithFileType);

@@ -98,9 +98,8 @@ public class InitInfoBox : MonoBehaviour
 	{
 		float scale = 1;
 		RectTransform rtCanvas = Canvas.GetComponent<RectTransform> ();
-		RectTransform rtInfoBox = InfoBox.GetComponent<RectTransform> ();
 		// Scales the box to a 1125-unit-wide design; a 750-wide canvas gives 750 / 1125 ≈ 0.667.
-		scale = (float)rtCanvas.rect.width / (float)1125;
+		scale = rtCanvas.rect.width / 1125f;
 		InfoBox.transform.localScale = new Vector3 (scale, scale, scale);
 		float width = rtCanvas.rect.width;
 		InPosition = InfoBox.transform.localPosition;

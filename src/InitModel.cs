@@ -51,9 +51,8 @@ public class InitModel : MonoBehaviour {
 	void Start () {
 
         //获取脚本
-        GameObject o = GameObject.Find("ScriptManage");
         // Requires an active "ScriptManage" object carrying InitModelShowInfoBox.
-        initmodelshowinfobox = o.GetComponent<InitModelShowInfoBox>();
+        initmodelshowinfobox = GameObject.Find("ScriptManage").GetComponent<InitModelShowInfoBox>();
 
         //注册返回按钮
         EventTriggerListener.Get(modelshowback).onClick = BackOnclick;
@@ -177,7 +176,6 @@ public class InitModel : MonoBehaviour {
         // The prefab must have children named "machinname" and "machinImage".
         GameObject obj = Resources.Load("MachineItem") as GameObject;
         Vector3 oriVec = new Vector3(1, 1, 1);
-        RectTransform rtSCV = gridlayoutgroup.GetComponent<RectTransform>();
         // Each call appends items, so calling it twice shows every machine twice.
         for (int i = 0; i < arplans.Count; i++)
         {

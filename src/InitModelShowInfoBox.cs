@@ -508,9 +508,9 @@ public class InitModelShowInfoBox : MonoBehaviour {
 
 		// Without a nick the filtered mobile is shown.
 		if(data["user"]["nick"] == null){
-			v1.FindChild("Name").gameObject.GetComponent<Text>().text = FilterUtils.GetFilterName(data["user"]["mobile"].ValueAsString());;
+			v1.FindChild("Name").gameObject.GetComponent<Text>().text = FilterUtils.GetFilterName(data["user"]["mobile"].ValueAsString());
 		}else{
-			v1.FindChild("Name").gameObject.GetComponent<Text>().text = FilterUtils.GetFilterName(data["user"]["nick"].ValueAsString());;
+			v1.FindChild("Name").gameObject.GetComponent<Text>().text = FilterUtils.GetFilterName(data["user"]["nick"].ValueAsString());
 		}
 		v1.FindChild("Time").gameObject.GetComponent<Text>().text = TimeSync.GetDateString(data["time"].ValueAsLong());
 		// Truncated, e.g. 3.7 gives 3 stars. Values outside 0 to 5 leave the prefab's sprites

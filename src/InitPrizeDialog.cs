@@ -34,7 +34,6 @@ public class InitPrizeDialog : MonoBehaviour {
     particle_2,
     mould;
 
-  private static Dictionary<string, int> bn;
 
   private float AnimDuration = 0.5f;
   public static string TextContext = string.Empty;

@@ -76,9 +76,7 @@ public class InterfaceForIOS : InterfaceBase
     public static string GetVersionName_Unity()
     {
 
-        string versionName = InterfaceForIOS._getVersionName();
-
-        return versionName;
+        return InterfaceForIOS._getVersionName();
     }
 
     public int GetVersionCode()
@@ -88,8 +86,7 @@ public class InterfaceForIOS : InterfaceBase
 
     public static int GetVersionCode_Unity()
     {
-        int versionCode = InterfaceForIOS._getVersionCode();
-        return versionCode;
+        return InterfaceForIOS._getVersionCode();
     }
 
     public string GetDeviceId()
@@ -99,8 +96,7 @@ public class InterfaceForIOS : InterfaceBase
 
     public static string GetDeviceId_Unity()
     {
-        string id = InterfaceForIOS._GetDeviceId();
-        return id;
+        return InterfaceForIOS._GetDeviceId();
     }
 
     public string GetUserId()
@@ -110,9 +106,7 @@ public class InterfaceForIOS : InterfaceBase
 
     public static string GetUserId_Unity()
     {
-        string userId = InterfaceForIOS._getUserId();
-
-        return userId;
+        return InterfaceForIOS._getUserId();
     }
 
     public string GetUserMobile()
@@ -123,8 +117,7 @@ public class InterfaceForIOS : InterfaceBase
     public static string GetUserMobile_Unity()
     {
 
-        string userMobile = InterfaceForIOS._getUserMobile();
-        return userMobile;
+        return InterfaceForIOS._getUserMobile();
     }
 
     public Location GetLocation()
@@ -151,8 +144,7 @@ public class InterfaceForIOS : InterfaceBase
 
     public static string GetCityId_Unity()
     {
-        string cityId = InterfaceForIOS._GetCityId();
-        return cityId;
+        return InterfaceForIOS._GetCityId();
     }
 
     public string GetAppOS()
@@ -162,8 +154,7 @@ public class InterfaceForIOS : InterfaceBase
 
     public static string GetAppOS_Unity()
     {
-        string appOs = InterfaceForIOS._GetAppOS();
-        return appOs;
+        return InterfaceForIOS._GetAppOS();
     }
 
     public string GetAppId()
@@ -174,8 +165,7 @@ public class InterfaceForIOS : InterfaceBase
     public static string GetAppId_Unity()
     {
       
-        string appId = InterfaceForIOS._GetAppId();
-        return appId;
+        return InterfaceForIOS._GetAppId();
     }
 
     public void InitDone()

@@ -95,7 +95,6 @@ public class LBSInit : MonoBehaviour
 
     private GameObject mould;
 
-    private static Dictionary<string, int> ck;
 
     private string selectModelId;
     private string selectModelScheduleId;
@@ -402,7 +401,6 @@ public class LBSInit : MonoBehaviour
             else
             {
                 Touch3DMode LbsPublic3DMode = PublicModel.AddComponent<Touch3DMode>();
-                var PublicModelScale = 1f;
                 LbsPublic3DMode.UpdateAxis();
             }
         }
@@ -541,7 +539,6 @@ public class LBSInit : MonoBehaviour
                 // difference gives 100.
                 float x_ = (x - longitude) * 100000;
                 float y_ = (y - latitude) * 100000;
-                float r = Mathf.Sqrt(x_ * x_ + y_ * y_);
                 float L = MapUtils.GetDistance(y, x, latitude, longitude);
                 // Scale falls with real distance L in metres: L = 0 gives (1.2 + 0.8)^2 = 4; L =
                 // 500 gives 1.4^2 = 1.96; L = 1000 gives 0.64. Past 1000 m the base goes negative.
@@ -854,7 +851,6 @@ public class LBSInit : MonoBehaviour
     /// </summary>
     void InitPrizeDialogSize() {
         RectTransform cavsousRT = canvas.GetComponent<RectTransform>();
-        RectTransform prizedialogrt = PrizeDialog.GetComponent<RectTransform>();
         // Dialog scale follows canvas width against a 1125 px reference; e.g. a 750 px wide canvas
         // gives about 0.667.
         PrizeDialogScale = cavsousRT.rect.width / 1125f;

@@ -15,10 +15,9 @@ public class Roiton : MonoBehaviour {
     if (Input.touchCount > 0) {
       if (Input.touchCount == 1) {
         // One finger turns the object in world space, one degree per pixel of finger movement.
-        Touch c = Input.GetTouch(0);
-        Vector2 f = c.deltaPosition;
-        transform.Rotate(Vector3.down * f.x, Space.World);
-        transform.Rotate(Vector3.right * f.y, Space.World);
+        Vector2 delta = Input.GetTouch(0).deltaPosition;
+        transform.Rotate(Vector3.down * delta.x, Space.World);
+        transform.Rotate(Vector3.right * delta.y, Space.World);
       }
 
       if (Input.touchCount < 2) {

@@ -11,10 +11,10 @@ namespace EasyAR
         protected override void Awake()
         {
             base.Awake();
-            TargetFound += new System.Action<ImageTargetBaseBehaviour>(OnTargetFound);
-            TargetLost += new System.Action<ImageTargetBaseBehaviour>(OnTargetLost);
-            TargetLoad += new System.Action<ImageTargetBaseBehaviour, ImageTrackerBaseBehaviour, bool>(OnTargetLoad);
-            TargetUnload += new System.Action<ImageTargetBaseBehaviour, ImageTrackerBaseBehaviour, bool>(OnTargetUnload);
+            TargetFound += OnTargetFound;
+            TargetLost += OnTargetLost;
+            TargetLoad += OnTargetLoad;
+            TargetUnload += OnTargetUnload;
         }
 
         protected override void Start()
