@@ -4,8 +4,8 @@ using UnityEngine.UI;
 public class LoadingTests : MonoBehaviour
 {
     public Image image;
-    float time=0;
-    private bool isbool = false;
+    float angle=0;
+    private bool increasing = false;
     // Start is called before the first frame update
     void Start()
     {
@@ -17,20 +17,20 @@ public class LoadingTests : MonoBehaviour
     {
         // The angle sweeps up to 360 and back to 0 in 3-degree steps each frame, so the speed
         // follows the frame rate.
-        image.transform.rotation = Quaternion.Euler(0, 0, time);
-        if (time >=360)
+        image.transform.rotation = Quaternion.Euler(0, 0, angle);
+        if (angle >=360)
         {
-            isbool = false;
+            increasing = false;
         }
-        if (time <= 0)
+        if (angle <= 0)
         {
-            isbool = true;
+            increasing = true;
         }
-        if (isbool == true)
+        if (increasing == true)
         {
-            time += 3;
+            angle += 3;
         }
-        else { time -= 3; }
+        else { angle -= 3; }
 
     }
 }
