@@ -17,12 +17,12 @@ public class ButtonOnclick : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GameObject o = GameObject.Find("ScriptManager");
-        InitCircle = o.GetComponent<InitCircle>();
-        InitInfoBox = o.GetComponent<InitInfoBox>();
+        GameObject scriptManager = GameObject.Find("ScriptManager");
+        InitCircle = scriptManager.GetComponent<InitCircle>();
+        InitInfoBox = scriptManager.GetComponent<InitInfoBox>();
 
         //获取挂在SriptManager上的公共脚本
-        PublicObject pu = o.GetComponent<PublicObject>();
+        PublicObject pu = scriptManager.GetComponent<PublicObject>();
         PromptBox = pu.PromptBox;
         //获取 跟踪器
         tracker = FindObjectOfType(typeof(ImageTrackerBehaviour)) as ImageTrackerBehaviour;

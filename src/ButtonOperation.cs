@@ -30,12 +30,12 @@ public class ButtonOperation : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        GameObject o = GameObject.Find("ScriptManager");
+        GameObject scriptManager = GameObject.Find("ScriptManager");
 
-        InitCircle = o.GetComponent<InitCircle>();
-        InitInfoBox = o.GetComponent<InitInfoBox>();
+        InitCircle = scriptManager.GetComponent<InitCircle>();
+        InitInfoBox = scriptManager.GetComponent<InitInfoBox>();
 
-        PublicObject pu = o.GetComponent<PublicObject>();
+        PublicObject pu = scriptManager.GetComponent<PublicObject>();
         Reset = pu.Reset;
         OperationButton = pu.OperationButton;
         PromptBox = pu.PromptBox;
@@ -111,21 +111,21 @@ public class ButtonOperation : MonoBehaviour
 
         InterfaceCommon.GetInstance().Record("13603", "", articleId, "", "");
 
-        JsonData object1 = new JsonData();
-        object1["userId"] = userId;
-        object1["deviceId"] = AppSettings.DeviceId;
-        object1["articleId"] = articleId;
-        object1["gid"] = "1";
+        JsonData userInfo = new JsonData();
+        userInfo["userId"] = userId;
+        userInfo["deviceId"] = AppSettings.DeviceId;
+        userInfo["articleId"] = articleId;
+        userInfo["gid"] = "1";
         Location loc = InterfaceCommon.GetInstance().GetLocation();
-        JsonData object2 = new JsonData();
-        object2["longitude"] = loc.longitude;
-        object2["latitude"] = loc.latitude;
-        object1["location"] = object2;
-        object1["liteTy"] = "1";
+        JsonData location = new JsonData();
+        location["longitude"] = loc.longitude;
+        location["latitude"] = loc.latitude;
+        userInfo["location"] = location;
+        userInfo["liteTy"] = "1";
 
-        Debug.Log(object1.ToJson());
+        Debug.Log(userInfo.ToJson());
 
-        WWW www = WWWHelper.JSONSecureRefresh(ServerUrls.APPLY_LITE, object1, userId + AppSettings.DeviceId + articleId);
+        WWW www = WWWHelper.JSONSecureRefresh(ServerUrls.APPLY_LITE, userInfo, userId + AppSettings.DeviceId + articleId);
 
         yield return www;
         // If the request fails, isBoxOpen is set again only when error is non-null.
@@ -197,10 +197,10 @@ public class ButtonOperation : MonoBehaviour
         tracker.StopTrack();
     }
 
-    public void CloseParticle(bool bo)
+    public void CloseParticle(bool active)
     {
-        particle_1.SetActive(bo);
-        particle_2.SetActive(bo);
+        particle_1.SetActive(active);
+        particle_2.SetActive(active);
     }
 
     /// <summary>

@@ -36,11 +36,11 @@ public class CheckARFoundObject : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GameObject o = GameObject.Find("ScriptManager");
-        InitCircle = o.GetComponent<InitCircle>();
-        InitInfoBox = o.GetComponent<InitInfoBox>();
+        GameObject scriptManager = GameObject.Find("ScriptManager");
+        InitCircle = scriptManager.GetComponent<InitCircle>();
+        InitInfoBox = scriptManager.GetComponent<InitInfoBox>();
 
-        PublicObject pu = o.GetComponent<PublicObject>();
+        PublicObject pu = scriptManager.GetComponent<PublicObject>();
 
         tracker = FindObjectOfType(typeof(ImageTrackerBehaviour)) as ImageTrackerBehaviour;
         TopPoint = pu.TopPoint;
@@ -154,10 +154,10 @@ public class CheckARFoundObject : MonoBehaviour
         Debug.Log("----------:" + g.name);
 
         InitCircle.Hide();
-        Animator animator1 = t.GetComponent<Animator>();
-        if (animator1 != null)
+        Animator animator = t.GetComponent<Animator>();
+        if (animator != null)
         {
-            animator1.Play("Play");
+            animator.Play("Play");
         }
 
         //旋转一次

@@ -5,12 +5,12 @@ public class FileHelper  {
     {
         // The stored value is "sha256#type". The text after the last '#' is returned, so
         // "ab12#png" gives "png".
-        string v = PlayerPrefs.GetString(id);
-        if (string.IsNullOrEmpty(v))
+        string stored = PlayerPrefs.GetString(id);
+        if (string.IsNullOrEmpty(stored))
         {
             return string.Empty;
         }
-        return v.Substring(v.LastIndexOf("#") + 1);
+        return stored.Substring(stored.LastIndexOf("#") + 1);
     }
 
     public static string GetFileNameByID(string id)

@@ -45,17 +45,17 @@ public class InitAssets : MonoBehaviour
 
     internal class InitTimeDoneImpl : TimeSync.InitTimeDone
     {
-        private InitAssets i;
+        private InitAssets initAssets;
 
-        public InitTimeDoneImpl(InitAssets i)
+        public InitTimeDoneImpl(InitAssets initAssets)
         {
-            this.i = i;
+            this.initAssets = initAssets;
         }
 
         public void Done(long t)
         {
-            i.time = t;
-            i.InitList();
+            initAssets.time = t;
+            initAssets.InitList();
         }
     }
 

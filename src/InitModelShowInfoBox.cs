@@ -321,9 +321,9 @@ public class InitModelShowInfoBox : MonoBehaviour {
 					mode.UpdateAxis ();
 					mode.SetTouchEnable (b);
 				}
-				Touch2DMode mode1 = trans.GetComponent<Touch2DMode>();
-				if (mode1 != null) {
-					mode1.SetTouchEnable (b);
+				Touch2DMode mode2D = trans.GetComponent<Touch2DMode>();
+				if (mode2D != null) {
+					mode2D.SetTouchEnable (b);
 				}
 			}
 		}

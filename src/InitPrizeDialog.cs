@@ -201,9 +201,9 @@ public class InitPrizeDialog : MonoBehaviour {
     tracker.StopTrack();
   }
 
-  public void CloseParticle(bool bo) {
-    particle_1.SetActive(bo);
-    particle_2.SetActive(bo);
+  public void CloseParticle(bool active) {
+    particle_1.SetActive(active);
+    particle_2.SetActive(active);
   }
 
   public void ShowNoDialog() {

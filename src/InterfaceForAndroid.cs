@@ -48,8 +48,8 @@ public class InterfaceForAndroid : InterfaceBase
         string locationStr = jo.Call<string>("GetLocationInfo");
         // The host must return "longitude,latitude", such as "121.4,31.2". Without a comma,
         // reading the second index throws.
-        string[] l = locationStr.Split(',');
-        return new Location(double.Parse(l[0], CultureInfo.InvariantCulture), double.Parse(l[1], CultureInfo.InvariantCulture));
+        string[] parts = locationStr.Split(',');
+        return new Location(double.Parse(parts[0], CultureInfo.InvariantCulture), double.Parse(parts[1], CultureInfo.InvariantCulture));
     }
 
     public string GetCityId()

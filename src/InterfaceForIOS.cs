@@ -133,8 +133,8 @@ public class InterfaceForIOS : InterfaceBase
         // to match the Location constructor.
         string locationStr = InterfaceForIOS._GetLocation();
 
-        string[] l = locationStr.Split(',');
-        return new Location(double.Parse(l[0], CultureInfo.InvariantCulture), double.Parse(l[1], CultureInfo.InvariantCulture));
+        string[] parts = locationStr.Split(',');
+        return new Location(double.Parse(parts[0], CultureInfo.InvariantCulture), double.Parse(parts[1], CultureInfo.InvariantCulture));
     }
 
     public string GetCityId()

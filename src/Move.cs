@@ -67,9 +67,9 @@ public class Move : MonoBehaviour {
       }
       // The wheel adds to scale rather than multiplying it, so each step changes it by the same
       // amount at any size; a step that would take it to zero or below is dropped.
-      float a = Input.GetAxis("Mouse ScrollWheel") * 1.025f;
-      if (transform.localScale.x + a > 0) {
-        transform.localScale += new Vector3(a, a, a);
+      float scaleDelta = Input.GetAxis("Mouse ScrollWheel") * 1.025f;
+      if (transform.localScale.x + scaleDelta > 0) {
+        transform.localScale += new Vector3(scaleDelta, scaleDelta, scaleDelta);
       }
 
     }
