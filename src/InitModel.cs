@@ -43,9 +43,9 @@ public class InitModel : MonoBehaviour {
     public GameObject Plan;
 
     /// <summary>
-    /// Id of the model on show; this field hides the inherited Component.tag inside the class.
+    /// Id of the model on show.
     /// </summary>
-    private string tag = string.Empty;
+    private string modelId = string.Empty;
 
 	// Use this for initialization
 	void Start () {
@@ -277,7 +277,7 @@ public class InitModel : MonoBehaviour {
         string[] name_id = name.Split('#');
         
         //用于按键判断
-        tag = name_id[0];
+        modelId = name_id[0];
 
         //模型
         GameObject currentCADModel = GetMode(name_id[1]);
