@@ -145,7 +145,7 @@ public class GridHeightAutoController :MonoBehaviour {
 				}
 				//从0到目标数量
 				for (int i = 0; i < itemJsonNum; i++) {
-					GameObject tempObj = i < itemGameNum ? itemList [i] : (GameObject)GameObject.Instantiate (parentItem);
+					GameObject tempObj = i < itemGameNum ? itemList [i] : GameObject.Instantiate (parentItem);
 
 					//设置父物体
 					tempObj.transform.parent = grid.transform;
